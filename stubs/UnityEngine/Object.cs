@@ -1,0 +1,224 @@
+// Stand-in for the Unity engine (UnityEngine): Object with fake null, deferred Destroy and Instantiate.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        static int s_nextId;
+
+        [NotCloned] internal bool m_destroyed;
+        [NotCloned] int m_instanceID = ++s_nextId;
+        string m_name = "";
+
+        public HideFlags hideFlags { get; set; }
+
+        public virtual string name
+        {
+            get { return m_name; }
+            set { m_name = value; }
+        }
+
+        public int GetInstanceID()
+        {
+            return m_instanceID;
+        }
+
+        internal static bool IsNull(Object o)
+        {
+            return ReferenceEquals(o, null) || o.m_destroyed;
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a);
+            bool bn = IsNull(b);
+            if (an || bn)
+            {
+                return an && bn;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            Object o = other as Object;
+            if (o == null && other != null)
+            {
+                return false;
+            }
+            return this == o;
+        }
+
+        public override int GetHashCode()
+        {
+            return m_instanceID;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        public static void Destroy(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj))
+            {
+                return;
+            }
+            UnityPlayer.QueueDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            DestroyImmediate(obj, false);
+        }
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj))
+            {
+                return;
+            }
+            obj.DestroyNow();
+        }
+
+        internal virtual void DestroyNow()
+        {
+            m_destroyed = true;
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component)
+            {
+                go = ((Component)target).gameObject;
+            }
+            if (go != null)
+            {
+                go.transform.root.gameObject.m_scene = SceneManagement.SceneData.s_dontDestroy;
+            }
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject go in UnityPlayer.AllObjects())
+            {
+                if (go.activeInHierarchy)
+                {
+                    foreach (Component c in go.m_components)
+                    {
+                        if (c is T && !c.m_destroyed)
+                        {
+                            return (T)(Object)c;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return Prefab.Clone(original, null, false);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return Prefab.Clone(original, parent, false);
+        }
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        {
+            return Prefab.Clone(original, parent, instantiateInWorldSpace);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Object clone = Prefab.Clone(original, null, false);
+            Transform t = Prefab.TransformOf(clone);
+            if (t != null)
+            {
+                t.position = position;
+                t.rotation = rotation;
+            }
+            return clone;
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            Object clone = Prefab.Clone(original, parent, true);
+            Transform t = Prefab.TransformOf(clone);
+            if (t != null)
+            {
+                t.position = position;
+                t.rotation = rotation;
+            }
+            return clone;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent, worldPositionStays);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+
+        internal virtual Object CloneAsset()
+        {
+            Object copy = (Object)MemberwiseClone();
+            copy.m_instanceID = ++s_nextId;
+            copy.m_destroyed = false;
+            copy.name = name + "(Clone)";
+            return copy;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    internal sealed class NotClonedAttribute : Attribute
+    {
+    }
+}

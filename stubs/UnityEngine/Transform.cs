@@ -1,0 +1,369 @@
+// Stand-in for the Unity engine (UnityEngine): Transform hierarchy and RectTransform.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World,
+        Self
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        [NotCloned] internal Transform m_parent;
+        [NotCloned] internal readonly List<Transform> m_children = new List<Transform>();
+        Vector3 m_localPosition = Vector3.zero;
+        Quaternion m_localRotation = Quaternion.identity;
+        Vector3 m_localScale = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        internal void CopyTransform(Transform other)
+        {
+            m_localPosition = other.m_localPosition;
+            m_localRotation = other.m_localRotation;
+            m_localScale = other.m_localScale;
+            m_parent = other.m_parent;
+            if (m_parent != null)
+            {
+                m_parent.m_children[m_parent.m_children.IndexOf(other)] = this;
+            }
+            m_children.AddRange(other.m_children);
+            foreach (Transform c in m_children)
+            {
+                c.m_parent = this;
+            }
+        }
+
+        internal Matrix localToWorld
+        {
+            get
+            {
+                Matrix local = Matrix.TRS(m_localPosition, m_localRotation, m_localScale);
+                return m_parent == null ? local : m_parent.localToWorld * local;
+            }
+        }
+
+        public Vector3 localPosition
+        {
+            get { return m_localPosition; }
+            set { m_localPosition = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return m_localRotation; }
+            set { m_localRotation = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return m_localScale; }
+            set { m_localScale = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return m_localRotation.eulerAngles; }
+            set { m_localRotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 position
+        {
+            get
+            {
+                return m_parent == null ? m_localPosition : m_parent.localToWorld.MultiplyPoint(m_localPosition);
+            }
+            set
+            {
+                m_localPosition = m_parent == null ? value : m_parent.localToWorld.inverse.MultiplyPoint(value);
+            }
+        }
+
+        public Quaternion rotation
+        {
+            get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
+            set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 s = m_localScale;
+                for (Transform p = m_parent; p != null; p = p.m_parent)
+                {
+                    s = Vector3.Scale(s, p.m_localScale);
+                }
+                return s;
+            }
+        }
+
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            return localToWorld.MultiplyPoint(p);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            return localToWorld.inverse.MultiplyPoint(p);
+        }
+
+        public void Translate(Vector3 translation)
+        {
+            position += rotation * translation;
+        }
+
+        public void Rotate(Vector3 eulers)
+        {
+            m_localRotation = m_localRotation * Quaternion.Euler(eulers);
+        }
+
+        public void Rotate(Vector3 axis, float angle)
+        {
+            m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+        }
+
+        public void Rotate(float x, float y, float z)
+        {
+            Rotate(new Vector3(x, y, z));
+        }
+
+        public Transform parent
+        {
+            get { return m_parent; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.m_parent != null)
+                {
+                    t = t.m_parent;
+                }
+                return t;
+            }
+        }
+
+        public int childCount
+        {
+            get { return m_children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return m_children[index];
+        }
+
+        public void SetParent(Transform p)
+        {
+            SetParent(p, true);
+        }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == m_parent)
+            {
+                return;
+            }
+            Vector3 pos = position;
+            Quaternion rot = rotation;
+            Vector3 scale = lossyScale;
+            bool wasActive = gameObject.activeInHierarchy;
+            SceneManagement.SceneData scene = root.gameObject.m_scene;
+            if (m_parent != null)
+            {
+                m_parent.m_children.Remove(this);
+            }
+            m_parent = p;
+            if (p != null)
+            {
+                p.m_children.Add(this);
+            }
+            else
+            {
+                gameObject.m_scene = scene;
+            }
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            bool isActive = gameObject.activeInHierarchy;
+            if (UnityPlayer.s_deferMessages)
+            {
+                return;
+            }
+            if (wasActive && !isActive)
+            {
+                Lifecycle.Deactivate(gameObject);
+            }
+            else if (!wasActive && isActive)
+            {
+                Lifecycle.Activate(gameObject);
+            }
+        }
+
+        static float Div(float a, float b)
+        {
+            return b == 0f ? a : a / b;
+        }
+
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform c in t.m_children)
+                {
+                    if (!c.m_destroyed && c.name == part)
+                    {
+                        next = c;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    return null;
+                }
+                t = next;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string n)
+        {
+            return Find(n);
+        }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t != null; t = t.m_parent)
+            {
+                if (t == p)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public int GetSiblingIndex()
+        {
+            return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (m_parent == null)
+            {
+                return;
+            }
+            m_parent.m_children.Remove(this);
+            m_parent.m_children.Insert(Mathf.Clamp(index, 0, m_parent.m_children.Count), this);
+        }
+
+        public void SetAsLastSibling()
+        {
+            SetSiblingIndex(int.MaxValue);
+        }
+
+        public void SetAsFirstSibling()
+        {
+            SetSiblingIndex(0);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new Enumerator(this);
+        }
+
+        sealed class Enumerator : IEnumerator
+        {
+            readonly Transform m_outer;
+            int m_index = -1;
+
+            public Enumerator(Transform outer)
+            {
+                m_outer = outer;
+            }
+
+            public object Current
+            {
+                get { return m_outer.GetChild(m_index); }
+            }
+
+            public bool MoveNext()
+            {
+                return ++m_index < m_outer.childCount;
+            }
+
+            public void Reset()
+            {
+                m_index = -1;
+            }
+        }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        Vector2 m_sizeDelta = new Vector2(100f, 100f);
+        Vector2 m_pivot = new Vector2(0.5f, 0.5f);
+
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+
+        public Vector3 anchoredPosition3D
+        {
+            get { return localPosition; }
+            set { localPosition = value; }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get { return m_sizeDelta; }
+            set { m_sizeDelta = value; }
+        }
+
+        public Vector2 pivot
+        {
+            get { return m_pivot; }
+            set { m_pivot = value; }
+        }
+
+        public Rect rect
+        {
+            get { return new Rect(-m_sizeDelta.x * m_pivot.x, -m_sizeDelta.y * m_pivot.y, m_sizeDelta.x, m_sizeDelta.y); }
+        }
+
+        internal bool ContainsWorld(Vector3 world)
+        {
+            Vector3 local = InverseTransformPoint(world);
+            return rect.Contains(new Vector2(local.x, local.y));
+        }
+    }
+}
