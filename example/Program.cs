@@ -7,6 +7,10 @@ public static class Program
         UnityPlayer.Reset();
         Scenes.Register();
         UnityPlayer.StartScene("LaunchScene");
-        UnityPlayer.Run(6f);
+        UnityPlayer.Run(7f);
+        Player.Tap("Canvas/GameUI/Btn_Start");
+        UnityPlayer.Run(3f);
+        Player.Tap("Canvas/itemScroll/Content/omelette");
+        UnityPlayer.Run(3f);
     }
 }

@@ -130,24 +130,6 @@ namespace UnityEngine
             }
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in UnityPlayer.AllObjects())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component c in go.m_components)
-                    {
-                        if (c is T && !c.m_destroyed)
-                        {
-                            return (T)(Object)c;
-                        }
-                    }
-                }
-            }
-            return null;
-        }
-
         public static Object Instantiate(Object original)
         {
             return Prefab.Clone(original, null, false);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ObviLia.Network.API.ILProtocol;
 
 /// <summary>
 /// 广告显示后，重置时间。

@@ -4,7 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ObviLia.Network.API.ILProtocol;
 
 public class HomeSceneController : GamePageManager
 {

@@ -18,6 +18,7 @@ public class UnlockManager
         UnLockVideo,
         UnLockIap,
         UnLockAds,
+        UnLockFree,
     }
 
     public enum UnLockTime
