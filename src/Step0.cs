@@ -4,7 +4,6 @@ using System.Collections;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using DG.Tweening.Plugins.Core.PathCore;
 
 public class Step0 : StepBase {
 	

@@ -66,12 +66,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            if (o == null && other != null)
-            {
-                return false;
-            }
-            return this == o;
+            return ReferenceEquals(this, other) || (other == null && m_destroyed);
         }
 
         public override int GetHashCode()

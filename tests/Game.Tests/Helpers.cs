@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
     {
         UnityPlayer.Reset();
         UnityPlayer.persistentDataPath = m_dataPath;
+        GameData.instance.isShowAd = false;
         Scenes.Register();
     }
 

@@ -73,7 +73,7 @@ public class ScreenCapture:MonoBehaviour {
     }
 
 
-    public Texture2D CaptureTexture2D(bool haveUI)
+    public Texture2D CaptureTexture2D(bool haveUI = false)
     {
         if(m_tex2d!=null)
         {
@@ -112,7 +112,7 @@ public class ScreenCapture:MonoBehaviour {
         return m_tex2d;
     }
 
-    public Sprite CaptureSprite(bool haveUI)
+    public Sprite CaptureSprite(bool haveUI = false)
     {
         Texture2D m_tex2d = CaptureTexture2D(haveUI);
         Sprite sprite= Sprite.Create(m_tex2d, new Rect(0, 0, m_tex2d.width, m_tex2d.height), Vector2.one * 0.5f);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// 烤箱旋钮设置

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
+using Debug = UnityEngine.Debug;
 
 public class Container : MonoBehaviour
 {
