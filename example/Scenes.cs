@@ -9,6 +9,11 @@ public static partial class Scenes
         UnityPlayer.RegisterScene("TransitionScene", BuildTransition);
         UnityPlayer.RegisterScene(MySceneManager.HomeScene, BuildHome);
         UnityPlayer.RegisterScene(MySceneManager.ChooseScene, BuildChoose);
+        UnityPlayer.RegisterScene(MySceneManager.OmeletteScene, BuildOmelette);
+        UnityPlayer.RegisterScene(MySceneManager.CornmealScene, BuildCornmeal);
+        UnityPlayer.RegisterScene(MySceneManager.FriedEggsScene, BuildFriedEggs);
+        UnityPlayer.RegisterScene(MySceneManager.WafflesScene, BuildWaffles);
+        UnityPlayer.RegisterScene(MySceneManager.CroissantScene, BuildCroissant);
     }
 
     public static GameObject NewObject(string name, Transform parent)
