@@ -39,7 +39,7 @@ namespace Module2_CornmealScene
                 spatula.GetComponent<MixLogic>().OnHoverOutEvent += OnCornmealHoverOut;
                 
                 AudioManager.Instance.PlaySoundEffect(SoundConfig.Vo_now_smash_the_corn_pancake);
-                GuideManager.Instance.ShowGuideMove(spatula.transform.position, cornflake.transform.position, loop: true);
+                GuideManager.Instance.ShowGuideMove(spatula.transform.position, cornflake.transform.position, true);
             }
             if(food)
             {
