@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
         UnityPlayer.Reset();
         UnityPlayer.persistentDataPath = m_dataPath;
         GameData.instance.isShowAd = false;
+        MiniShopLayer.isOpen = false;
         Scenes.Register();
     }
 
