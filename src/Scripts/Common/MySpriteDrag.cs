@@ -69,6 +69,11 @@ public class MySpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
     void OnDisable()
     {
+        if (m_dragging)
+        {
+            SetDefaultRotation();
+            SetDefaultScale();
+        }
         m_dragging = false;
         m_hovered.Clear();
     }
