@@ -10,8 +10,10 @@ public static partial class Scenes
         CornmealController module = NewModule<CornmealController>(2, 1, MenuLayer.water500ml, MenuLayer.cornmeal500g, MenuLayer.sugar10g, MenuLayer.milk400ml);
         Transform canvas = module.referenceCanvas.transform;
         CanvasScaler scaler = canvas.GetComponent<CanvasScaler>();
-        module.bglight = NewSprite("bglight", GameObject.Find("GameLayer").transform, 0, 2, "2corn_flakes_cut/bglight.png").gameObject;
-        GameObject deco = NewObject("deco", GameObject.Find("GameLayer").transform);
+        Transform layer = GameObject.Find("GameLayer").transform;
+        module.bglight = NewSprite("bglight", layer, 0, 2, "2corn_flakes_cut/bglight.png").gameObject;
+        GameObject deco = NewObject("deco", layer);
+        module.ScreenLock.AddComponent<Button>().onClick.AddListener(() => module.CheckLocked(module.ScreenLock));
         NewStep0(module, "water", "cornmeal", "sugar", "milk");
 
         Transform t = NewStep(module, "Step1");
@@ -43,6 +45,7 @@ public static partial class Scenes
         t = NewStep(module, "Step4");
         Step4 step4 = t.gameObject.AddComponent<Step4>();
         step4.pot = CornPot(t, "Pot", 0, -1.5f, false);
+        CornFood(step4.pot.GetComponent<Container>(), "2corn_flakes_cut/cornmeal3.png");
         NewSprite("bubble", step4.pot.transform, 0, 0.3f, "2corn_flakes_cut/bubble.png").gameObject.SetActive(false);
         step4.progressSlider = CornSlider(canvas, "progressSlider", 3);
         step4.gas = NewSprite("gas", t, 0, -2.6f, "2corn_flakes_cut/gas.png").gameObject;
@@ -177,11 +180,10 @@ public static partial class Scenes
         return go;
     }
 
-    static Container CornFood(Container container)
+    static void CornFood(Container container, params string[] foods)
     {
-        container.m_foodTextureArr = new List<string>();
-        container.m_foodTexturePos = new List<Vector2>();
-        return container;
+        container.m_foodTextureArr = new List<string>(foods);
+        container.m_foodTexturePos = new List<Vector2>(new Vector2[foods.Length]);
     }
 
     static GameObject CornPot(Transform step, string name, float x, float y, bool pour)
