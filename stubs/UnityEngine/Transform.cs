@@ -362,6 +362,11 @@ namespace UnityEngine
 
         internal bool ContainsWorld(Vector3 world)
         {
+            Vector3 scale = lossyScale;
+            if (scale.x == 0 || scale.y == 0)
+            {
+                return false;
+            }
             Vector3 local = InverseTransformPoint(world);
             return rect.Contains(new Vector2(local.x, local.y));
         }

@@ -1,9 +1,6 @@
 using DG.Tweening;
 using Module1_OmeletteScene;
-using SpriterDotNet;
-using SpriterDotNetUnity;
 using System.Collections.Generic;
-using Ui_Main_Controller;
 using UnityEngine;
 using UnityEngine.UI;
 

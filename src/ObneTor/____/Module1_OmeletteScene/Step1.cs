@@ -1,8 +1,5 @@
 using DG.Tweening;
 using Module1_OmeletteScene;
-using SpriterDotNet;
-using SpriterDotNetUnity;
-using Ui_Main_Controller;
 using UnityEngine;
 
 namespace Module1_OmeletteScene
