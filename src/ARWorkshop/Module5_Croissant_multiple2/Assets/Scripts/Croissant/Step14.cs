@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using MiniJSON;
 using UnityEngine.SceneManagement;
 
 namespace Module5_CroissantScene
