@@ -11,6 +11,10 @@ public static class Program
         Player.Tap("Canvas/GameUI/Btn_Start");
         UnityPlayer.Run(3f);
         Player.Tap("Canvas/itemScroll/Content/omelette");
+        UnityPlayer.Run(46f);
+        Player.Tap("Canvas/GameUI/Btn_Play");
+        UnityPlayer.Run(3f);
+        Player.Tap("Canvas/GameUI/Btn_Home");
         UnityPlayer.Run(3f);
     }
 }
