@@ -14,7 +14,7 @@ public static partial class Scenes
     {
         NewCamera();
         Transform canvas = NewCanvas();
-        NewGameUI(canvas, ModuleButtons);
+        NewGameUI(canvas, ModuleButtons).transform.Find(GameUIManager.NextStr).gameObject.SetActive(false);
         NewObject("GameLayer", null);
 
         Image screenLock = NewImage("ScreenLock", canvas, 0, 0, 1024, 768);

@@ -10,6 +10,7 @@ public class DynamicAsset : MonoBehaviour
     [SerializeField]
     string m_url = string.Empty;
     bool m_awake;
+    int m_loaded;
 
     public string url
     {
@@ -51,6 +52,14 @@ public class DynamicAsset : MonoBehaviour
         {
             image.sprite = sprite;
         }
-        onInited.Invoke();
+        m_loaded++;
+    }
+
+    void Update()
+    {
+        for (; m_loaded > 0; m_loaded--)
+        {
+            onInited.Invoke();
+        }
     }
 }
