@@ -141,6 +141,7 @@ public class MySpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         SetDefaultScale();
         transform.DOMove(m_home, backTime).OnComplete(() =>
         {
+            enabled = true;
             if (OnTweenBackAction != null)
             {
                 OnTweenBackAction(this);
