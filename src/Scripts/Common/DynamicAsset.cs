@@ -36,12 +36,12 @@ public class DynamicAsset : MonoBehaviour
 
     public void LoadSprite()
     {
-        if (string.IsNullOrEmpty(m_url))
+        Sprite sprite = null;
+        if (!string.IsNullOrEmpty(m_url))
         {
-            return;
+            Texture2D tex = Resources.Load<Texture2D>(m_url);
+            sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
         }
-        Texture2D tex = Resources.Load<Texture2D>(m_url);
-        Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
         SpriteRenderer sr = GetComponent<SpriteRenderer>();
         if (sr != null)
         {
@@ -52,7 +52,10 @@ public class DynamicAsset : MonoBehaviour
         {
             image.sprite = sprite;
         }
-        m_loaded++;
+        if (sprite != null)
+        {
+            m_loaded++;
+        }
     }
 
     void Update()
