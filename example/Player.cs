@@ -36,7 +36,7 @@ public static class Player
         Vector2 to = UnityPlayer.WorldToScreen(world);
         for (int i = 1; i <= steps; i++)
         {
-            UnityPlayer.PointerMove(Vector2.Lerp(from, to, (float)i / steps));
+            UnityPlayer.PointerMove(from + (to - from) * ((float)i / steps));
             UnityPlayer.Frame();
         }
     }

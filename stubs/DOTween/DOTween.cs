@@ -158,11 +158,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.m_onUpdate = action;
-            return t;
-        }
     }
 
     public static class TweenExtensions
@@ -178,11 +173,6 @@ namespace DG.Tweening
                 t.Goto(t.FullDuration);
             }
             Tween.Kill(t);
-        }
-
-        public static void Complete(this Tween t)
-        {
-            Kill(t, true);
         }
 
         public static T Pause<T>(this T t) where T : Tween
@@ -201,26 +191,6 @@ namespace DG.Tweening
                 t.m_playing = true;
             }
             return t;
-        }
-
-        public static void Restart(this Tween t)
-        {
-            if (t == null || !t.m_active)
-            {
-                return;
-            }
-            t.m_complete = false;
-            t.m_delayElapsed = 0f;
-            if (t.m_started)
-            {
-                t.Goto(0f);
-            }
-            t.m_playing = true;
-        }
-
-        public static bool IsPlaying(this Tween t)
-        {
-            return t != null && t.m_active && t.m_playing;
         }
 
         public static CustomYieldInstruction WaitForCompletion(this Tween t)

@@ -86,10 +86,10 @@ namespace DG.Tweening
         {
             Func<Quaternion> get = () => local ? target.localRotation : target.rotation;
             Action<Quaternion> set = q => { if (local) { target.localRotation = q; } else { target.rotation = q; } };
-            if (mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd)
+            if (mode == RotateMode.LocalAxisAdd)
             {
                 Quaternion start = Quaternion.identity;
-                return Float(target, () => { start = get(); return 0f; }, f => set(mode == RotateMode.LocalAxisAdd ? start * Quaternion.Euler(endValue * f) : Quaternion.Euler(endValue * f) * start), 1f, duration);
+                return Float(target, () => { start = get(); return 0f; }, f => set(start * Quaternion.Euler(endValue * f)), 1f, duration);
             }
             Vector3 from = Vector3.zero;
             Vector3 to = endValue;

@@ -10,23 +10,16 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
         InSine,
         OutSine,
         InOutSine,
         InQuad,
         OutQuad,
-        InOutQuad,
         InCubic,
-        OutCubic,
-        InOutCubic,
         InQuart,
         OutQuart,
-        InOutQuart,
         InCirc,
-        OutCirc,
-        InOutCirc,
         InBack,
         OutBack,
         InOutBack
@@ -35,15 +28,13 @@ namespace DG.Tweening
     public enum LoopType
     {
         Restart,
-        Yoyo,
-        Incremental
+        Yoyo
     }
 
     public enum RotateMode
     {
         Fast,
         FastBeyond360,
-        WorldAxisAdd,
         LocalAxisAdd
     }
 
@@ -66,7 +57,6 @@ namespace DG.Tweening
         internal float m_position;
         internal TweenCallback m_onComplete;
         internal TweenCallback m_onStart;
-        internal TweenCallback m_onUpdate;
 
         internal abstract float Duration { get; }
 
@@ -133,10 +123,6 @@ namespace DG.Tweening
                 Evaluate(Direction(c + 1, 0f), c + 1, true);
             }
             Evaluate(m_loopType == LoopType.Yoyo && cycle % 2 == 1 ? duration - local : local, cycle, false);
-            if (m_onUpdate != null)
-            {
-                m_onUpdate();
-            }
             if (position >= full && !m_complete)
             {
                 m_complete = true;
@@ -290,15 +276,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Prepend(Tween t)
-        {
-            Shift(t.m_delay + t.FullDuration);
-            m_entries.Insert(0, new Entry { time = 0f, tween = t });
-            DOTween.s_tweens.Remove(t);
-            t.m_nested = true;
-            return this;
-        }
-
         public Sequence AppendInterval(float interval)
         {
             m_lastAppend = m_duration;
@@ -400,26 +377,14 @@ namespace DG.Tweening
                     return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
                 case Ease.InQuad:
                     return t * t;
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.InCubic:
                     return t * t * t;
-                case Ease.OutCubic:
-                    return 1f - Mathf.Pow(1f - t, 3f);
-                case Ease.InOutCubic:
-                    return t < 0.5f ? 4f * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 3f) / 2f;
                 case Ease.InQuart:
                     return t * t * t * t;
                 case Ease.OutQuart:
                     return 1f - Mathf.Pow(1f - t, 4f);
-                case Ease.InOutQuart:
-                    return t < 0.5f ? 8f * t * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 4f) / 2f;
                 case Ease.InCirc:
                     return 1f - Mathf.Sqrt(1f - t * t);
-                case Ease.OutCirc:
-                    return Mathf.Sqrt(1f - (t - 1f) * (t - 1f));
-                case Ease.InOutCirc:
-                    return t < 0.5f ? (1f - Mathf.Sqrt(1f - 4f * t * t)) / 2f : (Mathf.Sqrt(1f - Mathf.Pow(-2f * t + 2f, 2f)) + 1f) / 2f;
                 case Ease.InBack:
                     return t * t * ((Overshoot + 1f) * t - Overshoot);
                 case Ease.OutBack:

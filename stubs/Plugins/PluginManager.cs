@@ -9,15 +9,12 @@ using UnityEngine;
 
 public enum SkuType
 {
-    InApp,
-    Subs
+    InApp
 }
 
 public enum AdType
 {
-    Banner,
-    InterAd,
-    RewardAd
+    InterAd
 }
 
 public class InternalSdk

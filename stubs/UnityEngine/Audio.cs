@@ -22,7 +22,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying
@@ -33,11 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public float time
-        {
-            get { return m_playing ? (float)(Time.s_time - m_startTime) : 0f; }
-        }
-
         public void Play()
         {
             m_playing = true;
@@ -45,11 +39,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            m_playing = false;
-        }
-
-        public void Pause()
         {
             m_playing = false;
         }

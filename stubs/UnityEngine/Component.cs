@@ -31,11 +31,6 @@ namespace UnityEngine
             set { m_gameObject.tag = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return m_gameObject.CompareTag(t);
-        }
-
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
@@ -44,11 +39,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName)
-        {
-            m_gameObject.SendMessage(methodName);
-        }
 
         internal override void DestroyNow()
         {
@@ -152,7 +142,6 @@ namespace UnityEngine
         [NotCloned] internal bool m_onEnabled;
         [NotCloned] internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
 
         public static void print(object message)
         {
@@ -205,25 +194,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in m_coroutines.ToArray())
-            {
-                if (co.Runs(routine))
-                {
-                    co.Stop();
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in m_coroutines.ToArray())
@@ -237,24 +207,5 @@ namespace UnityEngine
             UnityPlayer.AddInvoke(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            UnityPlayer.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            UnityPlayer.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            UnityPlayer.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return UnityPlayer.IsInvoking(this, methodName);
-        }
     }
 }

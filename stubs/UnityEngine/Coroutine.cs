@@ -45,27 +45,15 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_done;
-        public event Action<AsyncOperation> completed;
 
         public bool isDone
         {
             get { return m_done; }
         }
 
-        public float progress
-        {
-            get { return m_done ? 1f : 0f; }
-        }
-
-        public bool allowSceneActivation { get; set; }
-
         internal void Complete()
         {
             m_done = true;
-            if (completed != null)
-            {
-                completed(this);
-            }
         }
     }
 
@@ -95,11 +83,6 @@ namespace UnityEngine
             m_owner = owner;
             m_methodName = methodName;
             m_stack.Push(routine);
-        }
-
-        internal bool Runs(IEnumerator routine)
-        {
-            return m_stack.Contains(routine);
         }
 
         internal void Stop()

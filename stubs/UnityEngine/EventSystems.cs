@@ -44,13 +44,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left,
-            Right,
-            Middle
-        }
-
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
@@ -58,7 +51,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerDrag { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
-        public InputButton button { get; set; }
     }
 }
 

@@ -65,16 +65,6 @@ namespace UnityEngine
             set { m_tag = value; }
         }
 
-        public SceneManagement.Scene scene
-        {
-            get { return new SceneManagement.Scene(transform.root.gameObject.m_scene); }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return m_tag == t;
-        }
-
         public bool activeSelf
         {
             get { return m_activeSelf; }
@@ -183,18 +173,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -266,17 +244,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in m_components.ToArray())
-            {
-                if (c is MonoBehaviour && !c.m_destroyed)
-                {
-                    Lifecycle.Send((MonoBehaviour)c, methodName);
-                }
-            }
-        }
-
         public static GameObject Find(string name)
         {
             bool rooted = name.StartsWith("/");
@@ -308,11 +275,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         internal override void DestroyNow()

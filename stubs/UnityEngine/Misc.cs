@@ -74,11 +74,6 @@ namespace UnityEngine
             get { return null; }
         }
 
-        public string url
-        {
-            get { return m_url; }
-        }
-
         public Texture2D texture
         {
             get { return Texture2D.Placeholder(m_url); }
@@ -87,15 +82,6 @@ namespace UnityEngine
         public Texture2D textureNonReadable
         {
             get { return texture; }
-        }
-
-        public string text
-        {
-            get
-            {
-                string path = m_url.StartsWith("file://") ? m_url.Substring(7) : m_url;
-                return File.Exists(path) ? File.ReadAllText(path) : "";
-            }
         }
 
         public void Dispose()
@@ -108,15 +94,6 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             return default(T);
-        }
-
-        public T Call<T>(string methodName, params object[] args)
-        {
-            return default(T);
-        }
-
-        public void Call(string methodName, params object[] args)
-        {
         }
 
         public void Dispose()

@@ -7,14 +7,7 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        DontSave = 52
     }
 
     public class Object
@@ -31,11 +24,6 @@ namespace UnityEngine
         {
             get { return m_name; }
             set { m_name = value; }
-        }
-
-        public int GetInstanceID()
-        {
-            return m_instanceID;
         }
 
         internal static bool IsNull(Object o)

@@ -5,9 +5,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
@@ -31,47 +28,20 @@ namespace UnityEngine
 
         public override Bounds bounds
         {
-            get { return SpriteRenderer.WorldBounds(transform, offset, size); }
+            get { return SpriteRenderer.WorldBounds(transform, Vector3.zero, size); }
         }
 
         public override bool OverlapPoint(Vector2 point)
         {
             Vector3 local = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-            Rect r = new Rect(offset.x - size.x / 2f, offset.y - size.y / 2f, size.x, size.y);
+            Rect r = new Rect(-size.x / 2f, -size.y / 2f, size.x, size.y);
             return local.x >= r.xMin && local.x <= r.xMax && local.y >= r.yMin && local.y <= r.yMax;
-        }
-    }
-
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-
-        public override Bounds bounds
-        {
-            get { return SpriteRenderer.WorldBounds(transform, offset, Vector2.one * radius * 2f); }
-        }
-
-        public override bool OverlapPoint(Vector2 point)
-        {
-            Vector3 local = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-            return (new Vector2(local.x, local.y) - offset).sqrMagnitude <= radius * radius;
         }
     }
 
     public static class Physics2D
     {
         public const int AllLayers = -1;
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            return OverlapPoint(point, AllLayers);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-        {
-            Collider2D[] all = OverlapPointAll(point, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
 
         public static Collider2D[] OverlapPointAll(Vector2 point)
         {

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5
     }
@@ -16,21 +14,12 @@ namespace UnityEngine
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
         Default = 7
     }
 
     public enum TextureWrapMode
     {
-        Repeat,
-        Clamp
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
+        Clamp = 1
     }
 
     public enum SpriteMeshType
@@ -41,10 +30,7 @@ namespace UnityEngine
 
     public enum CameraClearFlags
     {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor = 2
     }
 
     public class Texture : Object
@@ -66,7 +52,6 @@ namespace UnityEngine
         }
 
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; }
 
         internal void Allocate(int w, int h, Color fill)
         {
@@ -113,13 +98,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
-
         public Color[] GetPixels()
         {
             return (Color[])m_pixels.Clone();
@@ -151,7 +129,7 @@ namespace UnityEngine
                 {
                     int sx = (int)source.x + x;
                     int sy = (int)source.y + y;
-                    Color c = rt != null && sx < rt.m_width && sy < rt.m_height ? rt.m_pixels[sy * rt.m_width + sx] : Color.black;
+                    Color c = rt != null && sx < rt.m_width && sy < rt.m_height ? rt.m_pixels[sy * rt.m_width + sx] : Color.clear;
                     SetPixel(destX + x, destY + y, c);
                 }
             }
@@ -178,9 +156,6 @@ namespace UnityEngine
             return new RenderTexture(width, height, depthBuffer, format);
         }
 
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-        }
     }
 
     public sealed class Sprite : Object
@@ -221,7 +196,6 @@ namespace UnityEngine
         public Rect rect { get { return m_rect; } }
         public Rect textureRect { get { return m_rect; } }
         public Vector2 pivot { get { return new Vector2(m_pivot.x * m_rect.width, m_pivot.y * m_rect.height); } }
-        public float pixelsPerUnit { get { return m_pixelsPerUnit; } }
         public bool packed { get { return false; } }
 
         public Bounds bounds
@@ -275,29 +249,17 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         T Get<T>(string property, T fallback)
         {
             object v;
             return m_properties.TryGetValue(property, out v) && v is T ? (T)v : fallback;
         }
 
-        public bool HasProperty(string property) { return m_properties.ContainsKey(property); }
         public void SetFloat(string property, float value) { m_properties[property] = value; }
-        public float GetFloat(string property) { return Get(property, 0f); }
         public void SetInt(string property, int value) { m_properties[property] = (float)value; }
-        public int GetInt(string property) { return (int)Get(property, 0f); }
         public void SetVector(string property, Vector4 value) { m_properties[property] = value; }
-        public Vector4 GetVector(string property) { return Get(property, Vector4.zero); }
         public void SetColor(string property, Color value) { m_properties[property] = value; }
         public Color GetColor(string property) { return Get(property, Color.white); }
-        public void SetTexture(string property, Texture value) { m_properties[property] = value; }
-        public Texture GetTexture(string property) { return Get<Texture>(property, null); }
 
         internal override Object CloneAsset()
         {
@@ -373,12 +335,6 @@ namespace UnityEngine
             set { m_material = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return m_material; }
-            set { m_material = value; }
-        }
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
@@ -388,13 +344,6 @@ namespace UnityEngine
         {
             get { return ((long)SortingLayers.Order(m_sortingLayerName) << 32) + sortingOrder + int.MaxValue / 2; }
         }
-    }
-
-    public enum SpriteDrawMode
-    {
-        Simple,
-        Sliced,
-        Tiled
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -417,8 +366,6 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
 
         public Vector2 size
         {
@@ -460,7 +407,6 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
         public Color backgroundColor { get; set; } = Color.white;
-        public float depth { get; set; }
 
         public static Camera main
         {
@@ -468,7 +414,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in UnityPlayer.AllObjects())
                 {
-                    if (go.activeInHierarchy && go.CompareTag("MainCamera"))
+                    if (go.activeInHierarchy && go.tag == "MainCamera")
                     {
                         Camera c = go.GetComponent<Camera>();
                         if (c != null && c.enabled)

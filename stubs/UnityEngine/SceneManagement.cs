@@ -13,12 +13,10 @@ namespace UnityEngine.SceneManagement
 
     internal sealed class SceneData
     {
-        static int s_nextHandle;
 
         internal static readonly SceneData s_dontDestroy = new SceneData("DontDestroyOnLoad");
 
         internal readonly string m_name;
-        internal readonly int m_handle = ++s_nextHandle;
         internal bool m_loaded = true;
 
         internal SceneData(string name)
@@ -41,15 +39,6 @@ namespace UnityEngine.SceneManagement
             get { return m_data != null ? m_data.m_name : null; }
         }
 
-        public bool isLoaded
-        {
-            get { return m_data != null && m_data.m_loaded; }
-        }
-
-        public int handle
-        {
-            get { return m_data != null ? m_data.m_handle : 0; }
-        }
     }
 
     public static class SceneManager

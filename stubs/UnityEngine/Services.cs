@@ -14,10 +14,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)s_time; } }
         public static float deltaTime { get { return s_deltaTime; } }
-        public static float unscaledDeltaTime { get { return s_deltaTime; } }
-        public static float smoothDeltaTime { get { return s_deltaTime; } }
         public static float realtimeSinceStartup { get { return (float)s_time; } }
-        public static float timeSinceLevelLoad { get { return (float)s_time; } }
         public static int frameCount { get { return s_frameCount; } }
         public static float timeScale { get; set; }
 
@@ -49,11 +46,6 @@ namespace UnityEngine
             Write("Log", message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Write("Warning", message);
-        }
-
         public static void LogError(object message)
         {
             Write("Error", message);
@@ -76,20 +68,16 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
+        ReachableViaLocalAreaNetwork = 2
     }
 
     public static class Application
@@ -117,11 +105,6 @@ namespace UnityEngine
         public static string streamingAssetsPath
         {
             get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
         }
 
         public static void OpenURL(string url)
@@ -161,11 +144,6 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             return max <= min ? min : s_random.Next(min, max);
-        }
-
-        public static float value
-        {
-            get { return (float)s_random.NextDouble(); }
         }
 
         internal static void Reset()
@@ -213,12 +191,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            JsonElement v;
-            return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
-        }
-
         public static string GetString(string key)
         {
             return GetString(key, "");
@@ -235,25 +207,9 @@ namespace UnityEngine
             Set(key, JsonSerializer.SerializeToElement(value));
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, JsonSerializer.SerializeToElement(value));
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, JsonSerializer.SerializeToElement(value));
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
         }
 
         static void Set(string key, JsonElement value)

@@ -7,14 +7,12 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
     }
@@ -41,17 +39,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
-        public float fillAmount { get; set; } = 1f;
 
         public void SetNativeSize()
         {
@@ -74,7 +62,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -87,7 +74,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled)
+            if (isActiveAndEnabled)
             {
                 onClick.Invoke();
             }
@@ -98,7 +85,6 @@ namespace UnityEngine.UI
     {
         internal readonly System.Collections.Generic.List<Toggle> m_toggles = new System.Collections.Generic.List<Toggle>();
 
-        public bool allowSwitchOff { get; set; }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -155,11 +141,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (!interactable || !isActiveAndEnabled)
-            {
-                return;
-            }
-            if (m_isOn && group != null && !group.allowSwitchOff)
+            if (!isActiveAndEnabled || (m_isOn && group != null))
             {
                 return;
             }
@@ -171,8 +153,6 @@ namespace UnityEngine.UI
     {
         float m_value;
 
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
         public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
         public float value
@@ -180,7 +160,7 @@ namespace UnityEngine.UI
             get { return m_value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v != m_value)
                 {
                     m_value = v;
@@ -191,15 +171,14 @@ namespace UnityEngine.UI
 
         public float normalizedValue
         {
-            get { return maxValue == minValue ? 0f : (m_value - minValue) / (maxValue - minValue); }
-            set { this.value = minValue + Mathf.Clamp01(value) * (maxValue - minValue); }
+            get { return m_value; }
+            set { this.value = value; }
         }
     }
 
     public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
 
         public virtual void OnBeginDrag(PointerEventData eventData)
@@ -215,7 +194,7 @@ namespace UnityEngine.UI
             Vector3 a = transform.InverseTransformPoint(ScreenToWorld(eventData.position - eventData.delta));
             Vector3 b = transform.InverseTransformPoint(ScreenToWorld(eventData.position));
             Vector2 d = b - a;
-            content.anchoredPosition += new Vector2(horizontal ? d.x : 0f, vertical ? d.y : 0f);
+            content.anchoredPosition += new Vector2(d.x, vertical ? d.y : 0f);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData)

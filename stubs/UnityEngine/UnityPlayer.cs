@@ -217,16 +217,6 @@ namespace UnityEngine
             s_invokes.Add(new Invocation { target = mb, method = method, time = Time.s_time + time, repeat = repeat });
         }
 
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            s_invokes.RemoveAll(i => i.target == mb && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_invokes.Exists(i => i.target == mb && i.method == method);
-        }
-
         internal static void ReportException(Exception e)
         {
             Debug.LogException(e);
