@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -42,19 +41,18 @@ public static partial class Scenes
         step2.sieve = CroissantBowl(t, 1.5f, 0.8f);
         step2.sieve.name = "Sieve";
         step2.sieve.AddComponent<FlourFall>().powderRect = new Rect(0, -0.5f, 1.6f, 1.5f);
-        step2.sieve.AddComponent<SpriteTouch>().onClick.AddListener(step2.OnShakeSieve);
+        OnTap(step2.sieve, step2.OnShakeSieve);
         step2.flour = CroissantSprite("Flour", t, -3.5f, 1.2f, "2-3/flour");
         step2.spoon = CroissantPourer("Spoon", t, -3.5f, 1.5f, "2-3/spoon", step2.sieve);
 
         M5.Step4 step4 = NewStep(module, "Step4").gameObject.AddComponent<M5.Step4>();
         t = step4.transform;
         step4.bowl = CroissantSprite("Bowl", t, 0, -2.2f, "5-6/bowl");
-        step4.grater = CroissantSolid("Grater", t, 0, 0.8f, 1.6f, 2.4f, "5-6/grater");
+        step4.grater = NewItem("Grater", t, 0, 0.8f, CroissantArt + "5-6/grater", 1.6f, 2.4f);
         step4.grater.AddComponent<PourLogic>();
         NewObject("pos1", step4.grater.transform).transform.localPosition = new Vector3(0, 0.8f, 0);
         NewObject("pos2", step4.grater.transform).transform.localPosition = new Vector3(0, -0.8f, 0);
-        step4.cheese = CroissantSolid("Cheese", t, 3.5f, 0.5f, 1f, 0.8f, "5-6/butter");
-        step4.cheese.AddComponent<MySpriteDrag>();
+        step4.cheese = NewTool("Cheese", t, 3.5f, 0.5f, CroissantArt + "5-6/butter", 1f, 0.8f);
         step4.cheese.AddComponent<MixLogic>();
         step4.crumb1 = CroissantSprite("crumb1", t, 0, -0.6f, "5-6/crumb1");
         step4.crumb2 = CroissantSprite("crumb2", t, 0, -0.6f, "5-6/crumb2");
@@ -84,15 +82,10 @@ public static partial class Scenes
         GameObject smoke = CroissantSprite("smoke", bowl.transform, 0, 0.8f, "4/smoke1");
         CroissantAsset(smoke, "4/smoke1.png");
         smoke.SetActive(false);
-        GameObject agitator = CroissantSolid("Agitator", t, 3.5f, 0.5f, 0.6f, 2f, "4/spoon1");
-        agitator.AddComponent<MySpriteDrag>();
+        GameObject agitator = NewTool("Agitator", t, 3.5f, 0.5f, CroissantArt + "4/spoon1", 0.6f, 2f);
         agitator.AddComponent<MixLogic>();
         CroissantAsset(agitator, "4/spoon1.png");
-        GameObject slider = NewImage("Progress", t, 0, 300, 400, 40).gameObject;
-        slider.AddComponent<Slider>();
-        NewImage("Star1", slider.transform, 0, 0, 40, 40);
-        NewImage("Star2", slider.transform, 130, 0, 40, 40);
-        slider.SetActive(false);
+        GameObject slider = NewProgress(t, "Progress", "Star1", "Star2");
         return (bowl, agitator, slider, CroissantSprite("shadow", t, 3.5f, -0.6f, "4/spoon_shadow"));
     }
 
@@ -105,15 +98,12 @@ public static partial class Scenes
 
         M5.Step9 step9 = NewStep(module, "Step9").gameObject.AddComponent<M5.Step9>();
         Transform t = step9.transform;
-        step9.dough = CroissantSolid("Dough", t, 0, -0.5f, 4f, 2.5f, "9-10/flour_snowy7");
+        step9.dough = NewItem("Dough", t, 0, -0.5f, CroissantArt + "9-10/flour_snowy7", 4f, 2.5f);
         step9.dough.AddComponent<MixLogic>();
         CroissantAsset(step9.dough, "9-10/flour_snowy7.png");
-        SpriteTouch touch = step9.dough.AddComponent<SpriteTouch>();
-        touch.onClick.AddListener(step9.OnDoughClick);
-        touch.enabled = false;
+        OnTap(step9.dough, step9.OnDoughClick).enabled = false;
         step9.plate = CroissantSprite("Plate", t, 3.5f, 1.5f, "9-10/plate");
-        step9.butter = CroissantSolid("Butter", t, 3.5f, 1.6f, 1f, 0.6f, "9-10/butter");
-        step9.butter.AddComponent<MySpriteDrag>();
+        step9.butter = NewTool("Butter", t, 3.5f, 1.6f, CroissantArt + "9-10/butter", 1f, 0.6f);
         step9.hint = NewObject("hint", t);
         for (int i = 1; i <= 4; i++)
         {
@@ -127,11 +117,10 @@ public static partial class Scenes
 
     static (GameObject, GameObject) CroissantRolling(Transform t, string dough)
     {
-        GameObject go = CroissantSolid("Dough", t, 0, -0.5f, 4f, 2.5f, "9-10/dough");
+        GameObject go = NewItem("Dough", t, 0, -0.5f, CroissantArt + "9-10/dough", 4f, 2.5f);
         go.AddComponent<MixLogic>();
         CroissantAsset(go, dough);
-        GameObject stick = CroissantSolid("Stick", t, 3.8f, 2f, 3f, 0.5f, "9-10/stick");
-        stick.AddComponent<MySpriteDrag>();
+        GameObject stick = NewTool("Stick", t, 3.8f, 2f, CroissantArt + "9-10/stick", 3f, 0.5f);
         stick.AddComponent<MixLogic>();
         return (go, stick);
     }
@@ -151,11 +140,11 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
         {
             float y = 1.2f - i * 0.8f;
-            lines[i] = CroissantSolid("line" + (i + 1), t, 0, y, 3.6f, 0.3f, "11/line");
+            lines[i] = NewItem("line" + (i + 1), t, 0, y, CroissantArt + "11/line", 3.6f, 0.3f);
             lines[i].AddComponent<CutLogic>();
             for (int j = 0; j < 2; j++)
             {
-                marks[i * 2 + j] = CroissantSolid("trigger" + (i * 2 + j + 1), t, j == 0 ? -1.2f : 1.2f, y, 0.4f, 0.4f, "11/mark");
+                marks[i * 2 + j] = NewItem("trigger" + (i * 2 + j + 1), t, j == 0 ? -1.2f : 1.2f, y, CroissantArt + "11/mark", 0.4f, 0.4f);
                 marks[i * 2 + j].AddComponent<CutLogic>();
             }
         }
@@ -172,7 +161,7 @@ public static partial class Scenes
         CroissantAsset(step12.piece, "13/flour6.png");
         step12.scroll = CroissantScroll(t);
         step12.hint1 = CroissantSprite("hint1", t, 0, 0, "13/hint");
-        step12.line1 = CroissantSolid("line1", t, 0, 0, 0.3f, 3f, "13/line");
+        step12.line1 = NewItem("line1", t, 0, 0, CroissantArt + "13/line", 0.3f, 3f);
         step12.line1.AddComponent<CutLogic>();
         step12.Pos1 = NewObject("Pos1", t);
         step12.Pos1.transform.localPosition = new Vector3(0, 1.8f, 0);
@@ -190,8 +179,8 @@ public static partial class Scenes
         GameObject[] pieces = new GameObject[5];
         for (int i = 0; i < 5; i++)
         {
-            pieces[i] = CroissantSolid("Piece" + (i + 1), board, 0, 0, 3f, 2f, "14/piece" + (i + 1));
-            pieces[i].AddComponent<SpriteTouch>().onClick.AddListener(step14.OnScroll);
+            pieces[i] = NewItem("Piece" + (i + 1), board, 0, 0, CroissantArt + "14/piece" + (i + 1), 3f, 2f);
+            OnTap(pieces[i], step14.OnScroll);
             if (i < 2)
             {
                 CroissantSprite("Filling", pieces[i].transform, 0, 0, "14/filling").AddComponent<DynamicAsset>();
@@ -286,13 +275,6 @@ public static partial class Scenes
         return NewSprite(name, parent, x, y, CroissantArt + art).gameObject;
     }
 
-    static GameObject CroissantSolid(string name, Transform parent, float x, float y, float width, float height, string art)
-    {
-        GameObject go = CroissantSprite(name, parent, x, y, art);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-        return go;
-    }
-
     static DynamicAsset CroissantAsset(GameObject go, string url)
     {
         DynamicAsset asset = go.AddComponent<DynamicAsset>();
@@ -302,32 +284,22 @@ public static partial class Scenes
 
     static GameObject CroissantBowl(Transform parent, float x, float y)
     {
-        GameObject bowl = CroissantSolid("Bowl", parent, x, y, 3f, 2f, "2-3/bowl");
+        GameObject bowl = NewItem("Bowl", parent, x, y, CroissantArt + "2-3/bowl", 3f, 2f);
         bowl.AddComponent<PourLogic>();
-        Container container = bowl.AddComponent<Container>();
-        container.m_foodTextureArr = new List<string>();
-        container.m_foodTexturePos = new List<Vector2>();
-        return bowl;
+        return AddContainer(bowl);
     }
 
     static GameObject CroissantPourer(string name, Transform parent, float x, float y, string art, GameObject target)
     {
-        GameObject tool = CroissantSolid(name, parent, x, y, 1.6f, 0.8f, art);
-        tool.AddComponent<MySpriteDrag>();
-        PourTool pour = tool.AddComponent<PourTool>();
-        pour.target = target;
-        pour.targetOffset = new Vector3(0.8f, 1.2f, 0);
-        NewObject("trigger", tool.transform).transform.localPosition = new Vector3(-0.6f, 0, 0);
+        GameObject tool = NewTool(name, parent, x, y, CroissantArt + art, 1.6f, 0.8f, new Vector2(-0.6f, 0));
+        AddPour(tool, target, new Vector3(0.8f, 1.2f, 0));
         CroissantSprite("food", tool.transform, -0.5f, 0.1f, art + "_food");
         return tool;
     }
 
     static GameObject CroissantCutter(Transform parent)
     {
-        GameObject cutter = CroissantSolid("Cutter", parent, 3.8f, -1.6f, 1f, 1f, "11/cutter");
-        cutter.AddComponent<MySpriteDrag>();
-        NewObject("trigger", cutter.transform);
-        return cutter;
+        return NewTool("Cutter", parent, 3.8f, -1.6f, CroissantArt + "11/cutter", 1f, 1f, Vector2.zero);
     }
 
     static GameObject CroissantScroll(Transform parent)
@@ -342,24 +314,8 @@ public static partial class Scenes
 
     static GameObject CroissantBar(ModuleBase module, string name, string lockKey, UnityAction<GameObject> select)
     {
-        Image bar = NewImage(name, module.referenceCanvas.transform, 0, 280, 1024, 180);
-        ScrollRectExtends scroll = bar.gameObject.AddComponent<ScrollRectExtends>();
-        scroll.vertical = false;
-        scroll.content = NewObject("Content", bar.transform).AddComponent<RectTransform>();
-        RewardManager locks = bar.gameObject.AddComponent<RewardManager>();
-        locks.m_utils = new List<GameObject>();
-        locks.m_lockKey = "croissant_" + lockKey;
-        locks.m_lockSufKey = "_";
-        locks.m_unlockType = UnlockManager.UnLockType.UnLockFree;
-        locks.m_lockContent = UnlockManager.UnlockContent.UnlockDecoration;
-        for (int i = 1; i <= 6; i++)
-        {
-            GameObject item = NewImage(i.ToString(), scroll.content, -450 + i * 130, 0, 120, 120).gameObject;
-            item.AddComponent<Button>().onClick.AddListener(() => select(item));
-            NewImage("right", item.transform, 40, -40, 40, 40).gameObject.SetActive(false);
-            locks.m_utils.Add(item);
-        }
-        bar.gameObject.SetActive(false);
-        return bar.gameObject;
+        GameObject bar = NewBar(module.referenceCanvas.transform, name, new Vector2(0, 280), new Vector2(1024, 180), 6, 130, select);
+        AddLocks(bar, "croissant_" + lockKey, 1, RewardManager.LockType.Insert, UnlockManager.UnLockType.UnLockFree);
+        return bar;
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Module3_FriedEggsScene;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,17 +31,9 @@ public static partial class Scenes
         return t.gameObject.AddComponent<T>();
     }
 
-    static GameObject FriedEggItem(string name, Transform parent, float x, float y, string sprite, float w, float h)
+    static GameObject FriedEggTool(string name, Transform parent, float x, float y, string sprite, bool shadow, Vector2? trigger = null)
     {
-        GameObject go = NewSprite(name, parent, x, y, FriedEggArt + sprite).gameObject;
-        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-        return go;
-    }
-
-    static GameObject FriedEggTool(string name, Transform parent, float x, float y, string sprite, bool shadow)
-    {
-        GameObject go = FriedEggItem(name, parent, x, y, sprite, 1.2f, 1.2f);
-        go.AddComponent<MySpriteDrag>();
+        GameObject go = NewTool(name, parent, x, y, FriedEggArt + sprite, 1.2f, 1.2f, trigger);
         go.AddComponent<DynamicAsset>();
         if (shadow)
         {
@@ -54,11 +45,7 @@ public static partial class Scenes
 
     static GameObject FriedEggContainer(string name, Transform parent, float x, float y, string sprite, float w, params string[] food)
     {
-        GameObject go = FriedEggItem(name, parent, x, y, sprite, w, w * 0.6f);
-        Container c = go.AddComponent<Container>();
-        c.m_foodTextureArr = new List<string>(food);
-        c.m_foodTexturePos = new List<Vector2>(new Vector2[food.Length]);
-        return go;
+        return AddContainer(NewItem(name, parent, x, y, FriedEggArt + sprite, w, w * 0.6f), food);
     }
 
     static GameObject FriedEggPan(Transform parent, bool moldsActive, bool pour, out GameObject mold1, out GameObject mold2)
@@ -73,19 +60,6 @@ public static partial class Scenes
             pot.AddComponent<PourLogic>();
         }
         return pot;
-    }
-
-    static GameObject FriedEggProgress(Transform parent)
-    {
-        GameObject go = NewObject("Progress", parent);
-        go.transform.localPosition = new Vector3(0, 3, 0);
-        go.AddComponent<Slider>();
-        for (int i = 1; i <= 3; i++)
-        {
-            NewObject("Star" + i, go.transform).transform.localPosition = new Vector3(i - 2, 0, 0);
-        }
-        go.SetActive(false);
-        return go;
     }
 
     static GameObject FriedEggFire(Transform parent, out GameObject gas)
@@ -107,25 +81,8 @@ public static partial class Scenes
         step.mold = NewSprite("mold", t, 0, 0.8f, FriedEggArt + "choose/0").gameObject;
         step.mold.AddComponent<DynamicAsset>();
 
-        Image scroll = NewImage("moldScroll", module.referenceCanvas.transform, 0, -160, 1024, 140);
-        ScrollRectExtends scrollRect = scroll.gameObject.AddComponent<ScrollRectExtends>();
-        scrollRect.vertical = false;
-        scrollRect.content = NewObject("Content", scroll.transform).AddComponent<RectTransform>();
-        RewardManager locks = scroll.gameObject.AddComponent<RewardManager>();
-        locks.m_utils = new List<GameObject>();
-        locks.m_lockKey = "friedegg_mold";
-        locks.m_lockSufKey = "_";
-        locks.m_beginIndex = 5;
-        locks.m_unlockType = UnlockManager.UnLockType.UnLockAds;
-        locks.m_lockContent = UnlockManager.UnlockContent.UnlockDecoration;
-        for (int i = 1; i <= 9; i++)
-        {
-            GameObject item = NewImage(i.ToString(), scrollRect.content, -440 + (i - 1) * 110, 0, 100, 100).gameObject;
-            item.AddComponent<Button>().onClick.AddListener(() => step.SelectMold(item));
-            locks.m_utils.Add(item);
-        }
-        scroll.gameObject.SetActive(false);
-        step.moldScroll = scroll.gameObject;
+        step.moldScroll = NewBar(module.referenceCanvas.transform, "moldScroll", new Vector2(0, -160), new Vector2(1024, 140), 9, 110, step.SelectMold);
+        AddLocks(step.moldScroll, "friedegg_mold", 5, RewardManager.LockType.Insert, UnlockManager.UnLockType.UnLockAds);
     }
 
     static void BuildFriedEggStep2(FriedEggController module)
@@ -155,8 +112,8 @@ public static partial class Scenes
         {
             egg.AddComponent<AnimationHelp>();
         }
-        step.egg1.AddComponent<SpriteTouch>().onClick.AddListener(step.CrackEgg1);
-        step.egg2.AddComponent<SpriteTouch>().onClick.AddListener(step.CrackEgg2);
+        OnTap(step.egg1, step.CrackEgg1);
+        OnTap(step.egg2, step.CrackEgg2);
     }
 
     static void BuildFriedEggStep4(FriedEggController module, CanvasScaler canvas)
@@ -165,15 +122,8 @@ public static partial class Scenes
         Step4 step = NewFriedEggStep<Step4>(module, out t);
         step.referenceCanvas = canvas;
         step.pot = FriedEggPan(t, true, true, out step.mold1, out step.mold2);
-        step.salt = FriedEggTool("Salt", t, -3.8f, -1.5f, "make1/salt", true);
-        step.pepper = FriedEggTool("Pepper", t, 3.8f, -1.5f, "make1/pepper", true);
-        foreach (GameObject shaker in new[] { step.salt, step.pepper })
-        {
-            NewObject("trigger", shaker.transform).transform.localPosition = new Vector3(0, 0.6f, 0);
-            PourTool pour = shaker.AddComponent<PourTool>();
-            pour.target = step.pot;
-            pour.targetOffset = new Vector3(1, 1.8f, 0);
-        }
+        step.salt = AddPour(FriedEggTool("Salt", t, -3.8f, -1.5f, "make1/salt", true, new Vector2(0, 0.6f)), step.pot, new Vector3(1, 1.8f, 0));
+        step.pepper = AddPour(FriedEggTool("Pepper", t, 3.8f, -1.5f, "make1/pepper", true, new Vector2(0, 0.6f)), step.pot, new Vector3(1, 1.8f, 0));
     }
 
     static void BuildFriedEggStep5(FriedEggController module, CanvasScaler canvas)
@@ -182,7 +132,7 @@ public static partial class Scenes
         Step5 step = NewFriedEggStep<Step5>(module, out t);
         step.referenceCanvas = canvas;
         step.pot = FriedEggPan(t, true, false, out step.mold1, out step.mold2);
-        step.progressSlider = FriedEggProgress(t);
+        step.progressSlider = NewProgress(t, "Progress", "Star1", "Star2", "Star3");
         step.fire = FriedEggFire(t, out step.gas);
     }
 
@@ -194,8 +144,8 @@ public static partial class Scenes
         step.pot = NewSprite("Pot", t, 0, -1, FriedEggArt + "make1/pan").gameObject;
         step.plate = NewSprite("plate", t, -3.2f, 1.2f, FriedEggArt + "make2/plate").gameObject;
         step.plate.SetActive(false);
-        step.friedegg1 = FriedEggItem("friedegg1", t, -1, -0.7f, "make2/0", 1.2f, 1.2f);
-        step.friedegg2 = FriedEggItem("friedegg2", t, 1, -0.7f, "make2/0", 1.2f, 1.2f);
+        step.friedegg1 = NewItem("friedegg1", t, -1, -0.7f, FriedEggArt + "make2/0", 1.2f, 1.2f);
+        step.friedegg2 = NewItem("friedegg2", t, 1, -0.7f, FriedEggArt + "make2/0", 1.2f, 1.2f);
         foreach (GameObject egg in new[] { step.friedegg1, step.friedegg2 })
         {
             egg.AddComponent<PutLogic>();
@@ -213,7 +163,7 @@ public static partial class Scenes
 
     static GameObject FriedEggBacon(Transform parent, string name, float x, float y)
     {
-        GameObject bacon = FriedEggItem(name, parent, x, y, "make3/bacon0", 1.6f, 0.5f);
+        GameObject bacon = NewItem(name, parent, x, y, FriedEggArt + "make3/bacon0", 1.6f, 0.5f);
         bacon.AddComponent<PutLogic>();
         bacon.AddComponent<DynamicAsset>();
         bacon.SetActive(false);
@@ -237,7 +187,7 @@ public static partial class Scenes
         }
         step.clip = FriedEggClip(t);
         step.clipup = step.clip.transform.Find("clipup").gameObject;
-        step.progressSlider = FriedEggProgress(t);
+        step.progressSlider = NewProgress(t, "Progress", "Star1", "Star2", "Star3");
     }
 
     static void BuildFriedEggStep8(FriedEggController module, CanvasScaler canvas)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -86,5 +87,136 @@ public static partial class Scenes
             step.ingredientsList.Add(item);
         }
         return step;
+    }
+
+    public static GameObject NewItem(string name, Transform parent, float x, float y, string sprite, float width, float height, Vector2? trigger = null)
+    {
+        GameObject go = NewSprite(name, parent, x, y, sprite).gameObject;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+        if (trigger.HasValue)
+        {
+            NewObject("trigger", go.transform).transform.localPosition = trigger.Value;
+        }
+        return go;
+    }
+
+    public static GameObject NewTool(string name, Transform parent, float x, float y, string sprite, float width, float height, Vector2? trigger = null)
+    {
+        GameObject go = NewItem(name, parent, x, y, sprite, width, height, trigger);
+        go.AddComponent<MySpriteDrag>();
+        return go;
+    }
+
+    public static GameObject AddPour(GameObject tool, GameObject target, Vector3 offset)
+    {
+        PourTool pour = tool.AddComponent<PourTool>();
+        pour.target = target;
+        pour.targetOffset = offset;
+        return tool;
+    }
+
+    public static SpriteTouch OnTap(GameObject go, UnityAction tap)
+    {
+        SpriteTouch touch = go.AddComponent<SpriteTouch>();
+        touch.onClick.AddListener(tap);
+        return touch;
+    }
+
+    public static GameObject AddContainer(GameObject go, params string[] foods)
+    {
+        Container container = go.AddComponent<Container>();
+        container.m_foodTextureArr = new List<string>(foods);
+        container.m_foodTexturePos = new List<Vector2>(new Vector2[foods.Length]);
+        return go;
+    }
+
+    public static GameObject NewProgress(Transform parent, string name, params string[] marks)
+    {
+        float unit = parent is RectTransform ? 100 : 1;
+        Image bar = NewImage(name, parent, 0, 3 * unit, 4 * unit, 0.4f * unit);
+        bar.raycastTarget = false;
+        bar.gameObject.AddComponent<Slider>();
+        for (int i = 0; i < marks.Length; i++)
+        {
+            float x = (4f * (i + 1) / (marks.Length + 1) - 2) * unit;
+            NewImage(marks[i], bar.transform, x, 0, 0.4f * unit, 0.4f * unit).raycastTarget = false;
+        }
+        bar.gameObject.SetActive(false);
+        return bar.gameObject;
+    }
+
+    public static GameObject NewBar(Transform canvas, string name, Vector2 position, Vector2 size, int count, float spacing, UnityAction<GameObject> select)
+    {
+        bool across = size.x > size.y;
+        GameObject bar;
+        Transform items;
+        if (across)
+        {
+            bar = NewImage(name, canvas, position.x, position.y, size.x, size.y).gameObject;
+            ScrollRectExtends scroll = bar.AddComponent<ScrollRectExtends>();
+            scroll.vertical = false;
+            scroll.content = NewObject("Content", bar.transform).AddComponent<RectTransform>();
+            items = scroll.content;
+        }
+        else
+        {
+            bar = NewObject(name, canvas);
+            RectTransform rt = bar.AddComponent<RectTransform>();
+            rt.anchoredPosition = position;
+            rt.sizeDelta = size;
+            bar.AddComponent<ScrollRectExtends>();
+            items = bar.transform;
+        }
+        for (int i = 1; i <= count; i++)
+        {
+            float offset = (i - (count + 1) / 2f) * spacing;
+            GameObject item = NewImage(i.ToString(), items, across ? offset : 0, across ? 0 : -offset, spacing - 10, spacing - 10).gameObject;
+            item.AddComponent<Button>().onClick.AddListener(() => select(item));
+            NewImage("right", item.transform, 40, -40, 40, 40).gameObject.SetActive(false);
+        }
+        bar.SetActive(false);
+        return bar;
+    }
+
+    public static void AddLocks(GameObject bar, string key, int begin, RewardManager.LockType type, UnlockManager.UnLockType unlock)
+    {
+        ScrollRect scroll = bar.GetComponent<ScrollRect>();
+        Transform items = scroll.content != null ? scroll.content : bar.transform;
+        GameObject[] list = new GameObject[items.childCount];
+        for (int i = 0; i < list.Length; i++)
+        {
+            list[i] = items.GetChild(i).gameObject;
+        }
+        AddLocks(bar, key, begin, type, unlock, list);
+    }
+
+    public static void AddLocks(GameObject holder, string key, int begin, RewardManager.LockType type, UnlockManager.UnLockType unlock, params GameObject[] items)
+    {
+        RewardManager locks = holder.AddComponent<RewardManager>();
+        locks.m_utils = new List<GameObject>(items);
+        locks.m_lockKey = key;
+        locks.m_lockSufKey = "_";
+        locks.m_beginIndex = begin;
+        locks.m_lockType = type;
+        locks.m_unlockType = unlock;
+        locks.m_lockContent = UnlockManager.UnlockContent.UnlockDecoration;
+    }
+
+    public static GameObject NewTabs(Transform canvas, Vector2 position, Vector2 spacing, Vector2 size, List<Toggle> toggles, string[] names, params UnityAction<Toggle>[] switches)
+    {
+        GameObject tabs = NewObject("toggleGroup", canvas);
+        tabs.AddComponent<RectTransform>().anchoredPosition = position;
+        ToggleGroup group = tabs.AddComponent<ToggleGroup>();
+        for (int i = 0; i < names.Length; i++)
+        {
+            Toggle toggle = NewImage(names[i], tabs.transform, i * spacing.x, i * spacing.y, size.x, size.y).gameObject.AddComponent<Toggle>();
+            toggle.group = group;
+            toggle.isOn = i == 0;
+            toggles.Add(toggle);
+            UnityAction<Toggle> show = switches[i];
+            toggle.onValueChanged.AddListener(on => show(toggle));
+        }
+        tabs.SetActive(false);
+        return tabs;
     }
 }

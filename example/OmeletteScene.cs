@@ -57,7 +57,7 @@ public static partial class Scenes
         step2.bowl = Bowl("Bowl", t);
         step2.agitator = Whisk(t);
         step2.m_shadow = Dynamic("shadow", t, 3, -0.8f, Make1 + "shadow.png");
-        step2.progressSlider1 = Progress(t);
+        step2.progressSlider1 = NewProgress(t, "Progress", "Star1", "Star2", "Star3");
 
         t = NewStep(module, "Step3");
         Step3 step3 = t.gameObject.AddComponent<Step3>();
@@ -70,7 +70,7 @@ public static partial class Scenes
         step4.bowl = Bowl("Bowl", t, Make1 + "stir4.png");
         step4.agitator = Whisk(t);
         Dynamic("shadow", step4.agitator.transform, 0, -1.3f, Make1 + "shadow.png");
-        step4.progressSlider1 = Progress(t);
+        step4.progressSlider1 = NewProgress(t, "Progress", "Star1", "Star2", "Star3");
 
         t = NewStep(module, "Step5");
         Step5 step5 = t.gameObject.AddComponent<Step5>();
@@ -88,7 +88,7 @@ public static partial class Scenes
         step6.pot = Bowl("Pot", t);
         step6.bowl = Food("Bowl", t, 2.8f, 1.2f, Make1 + "bowl.png", 2.4f, 1.6f, Make1 + "stir7.png");
         OnTap(step6.bowl, step6.OnBowlClick);
-        step6.progressSlider = Progress(t);
+        step6.progressSlider = NewProgress(t, "Progress", "Star1", "Star2", "Star3");
         step6.gas = Dynamic("gas", t, 0, -2.8f, Make2 + "gas.png");
 
         t = NewStep(module, "Step7");
@@ -99,7 +99,7 @@ public static partial class Scenes
         step7.shovel = Tool("Shovel", t, 3.5f, 0.5f, Make2 + "shovel.png", 0.8f, 2.5f);
         step7.fire = Dynamic("fire", t, 0, -2.8f, Make2 + "fire.png");
         step7.gas = Dynamic("gas", t, 0, -2.8f, Make2 + "gas.png");
-        step7.progressSlider = Progress(t);
+        step7.progressSlider = NewProgress(t, "Progress", "Star1", "Star2", "Star3");
 
         t = NewStep(module, "Step8");
         Step8 step8 = t.gameObject.AddComponent<Step8>();
@@ -125,23 +125,9 @@ public static partial class Scenes
         step10.sweetScroll = Bar(canvas, "sweetScroll", step10.SelectSweet);
         step10.plateScroll = Bar(canvas, "plateScroll", step10.SelectPlate);
         step10.spoonScroll = Bar(canvas, "spoonScroll", step10.SelectSpoon);
-        step10.toggleGroup = NewObject("toggleGroup", canvas);
-        step10.toggleGroup.AddComponent<RectTransform>().anchoredPosition = new Vector2(-300, 330);
-        ToggleGroup group = step10.toggleGroup.AddComponent<ToggleGroup>();
         step10.toggleList = new List<Toggle>();
-        string[] tabs = { "drinks", "sweet", "plate", "spoon" };
-        for (int i = 0; i < tabs.Length; i++)
-        {
-            Toggle toggle = NewImage(tabs[i], step10.toggleGroup.transform, i * 110, 0, 100, 60).gameObject.AddComponent<Toggle>();
-            toggle.isOn = i == 0;
-            toggle.group = group;
-            step10.toggleList.Add(toggle);
-        }
-        step10.toggleList[0].onValueChanged.AddListener(_ => step10.SwitchDrinks(step10.toggleList[0]));
-        step10.toggleList[1].onValueChanged.AddListener(_ => step10.SwitchSweet(step10.toggleList[1]));
-        step10.toggleList[2].onValueChanged.AddListener(_ => step10.SwitchPlate(step10.toggleList[2]));
-        step10.toggleList[3].onValueChanged.AddListener(_ => step10.SwitchSpoon(step10.toggleList[3]));
-        step10.toggleGroup.SetActive(false);
+        step10.toggleGroup = NewTabs(canvas, new Vector2(-300, 330), new Vector2(110, 0), new Vector2(100, 60), step10.toggleList,
+            new[] { "drinks", "sweet", "plate", "spoon" }, step10.SwitchDrinks, step10.SwitchSweet, step10.SwitchPlate, step10.SwitchSpoon);
         step10.drinkMaskMat1 = new Material(Shader.Find("Custom/SpriteMask"));
         step10.drinkMaskMat2 = new Material(Shader.Find("Custom/SpriteMask"));
 
@@ -169,31 +155,24 @@ public static partial class Scenes
 
     static GameObject Dynamic(string name, Transform parent, float x, float y, string url, float width = 0, float height = 0)
     {
-        GameObject go = NewObject(name, parent);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        go.AddComponent<SpriteRenderer>().sortingLayerName = "Item";
+        return Dynamic(width > 0 ? NewItem(name, parent, x, y, null, width, height) : NewSprite(name, parent, x, y, null).gameObject, url);
+    }
+
+    static GameObject Dynamic(GameObject go, string url)
+    {
+        go.GetComponent<SpriteRenderer>().sortingLayerName = "Item";
         go.AddComponent<DynamicAsset>().url = url;
-        if (width > 0)
-        {
-            go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-        }
         return go;
     }
 
-    static GameObject Tool(string name, Transform parent, float x, float y, string url, float width, float height)
+    static GameObject Tool(string name, Transform parent, float x, float y, string url, float width, float height, Vector2? trigger = null)
     {
-        GameObject go = Dynamic(name, parent, x, y, url, width, height);
-        go.AddComponent<MySpriteDrag>();
-        return go;
+        return Dynamic(NewTool(name, parent, x, y, null, width, height, trigger), url);
     }
 
     static GameObject Food(string name, Transform parent, float x, float y, string url, float width, float height, params string[] food)
     {
-        GameObject go = Dynamic(name, parent, x, y, url, width, height);
-        Container container = go.AddComponent<Container>();
-        container.m_foodTextureArr = new List<string>(food);
-        container.m_foodTexturePos = new List<Vector2>(new Vector2[food.Length]);
-        return go;
+        return AddContainer(Dynamic(name, parent, x, y, url, width, height), food);
     }
 
     static GameObject Bowl(string name, Transform step, params string[] food)
@@ -216,55 +195,16 @@ public static partial class Scenes
 
     static GameObject Shaker(string name, Transform step, float x, GameObject target)
     {
-        GameObject go = Tool(name, step, x, 0.5f, Make1 + name.ToLower() + ".png", 0.8f, 1.6f);
-        PourTool pour = go.AddComponent<PourTool>();
-        pour.target = target;
-        pour.targetOffset = new Vector3(x > 0 ? 1.5f : -1.5f, 1.8f, 0);
+        GameObject go = Tool(name, step, x, 0.5f, Make1 + name.ToLower() + ".png", 0.8f, 1.6f, new Vector2(0, 0.8f));
+        AddPour(go, target, new Vector3(x > 0 ? 1.5f : -1.5f, 1.8f, 0));
         Dynamic("shadow", go.transform, 0, -0.9f, Make1 + "shadow.png");
-        NewObject("trigger", go.transform).transform.localPosition = new Vector3(0, 0.8f, 0);
-        return go;
-    }
-
-    static void OnTap(GameObject go, UnityAction action)
-    {
-        go.AddComponent<SpriteTouch>().onClick.AddListener(action);
-    }
-
-    static GameObject Progress(Transform step)
-    {
-        GameObject go = NewObject("Progress", step);
-        go.transform.localPosition = new Vector3(0, 3, 0);
-        go.AddComponent<Slider>();
-        for (int i = 1; i <= 3; i++)
-        {
-            NewObject("Star" + i, go.transform);
-        }
-        go.SetActive(false);
         return go;
     }
 
     static GameObject Bar(Transform canvas, string name, UnityAction<GameObject> select)
     {
-        GameObject bar = NewObject(name, canvas);
-        bar.AddComponent<RectTransform>().anchoredPosition = new Vector2(-430, 0);
-        bar.AddComponent<ScrollRectExtends>();
-        RewardManager locks = bar.AddComponent<RewardManager>();
-        locks.m_utils = new List<GameObject>();
-        for (int i = 1; i <= 6; i++)
-        {
-            GameObject item = NewImage(i.ToString(), bar.transform, 0, 315 - i * 90, 80, 80).gameObject;
-            NewImage("right", item.transform, 30, -30, 30, 30).gameObject.SetActive(false);
-            item.AddComponent<Button>().onClick.AddListener(() => select(item));
-            locks.m_utils.Add(item);
-        }
-        locks.m_lockKey = "omelette_" + name;
-        locks.m_lockSufKey = "_";
-        locks.m_beginIndex = 4;
-        locks.m_endIndex = 5;
-        locks.m_lockType = RewardManager.LockType.Order;
-        locks.m_unlockType = UnlockManager.UnLockType.UnLockAds;
-        locks.m_lockContent = UnlockManager.UnlockContent.UnlockDecoration;
-        bar.SetActive(false);
+        GameObject bar = NewBar(canvas, name, new Vector2(-430, 0), new Vector2(90, 540), 6, 90, select);
+        AddLocks(bar, "omelette_" + name, 4, RewardManager.LockType.Order, UnlockManager.UnLockType.UnLockAds);
         return bar;
     }
 

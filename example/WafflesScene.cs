@@ -33,11 +33,11 @@ public static partial class Scenes
         t = NewStep(module, "Step2");
         Step2 step2 = t.gameObject.AddComponent<Step2>();
         step2.bowl = WaffleBowl(t, 0, -2, false);
-        step2.sieve = WaffleItem(t, "sieve", 0, 1, 2.4f, 1, null);
+        step2.sieve = NewItem("sieve", t, 0, 1, WaffleArt + "sieve.png", 2.4f, 1);
         step2.sieve.AddComponent<PourLogic>();
-        WaffleFood(step2.sieve.AddComponent<Container>());
+        AddContainer(step2.sieve);
         step2.sieve.AddComponent<FlourFall>().powderRect = new Rect(0, -0.3f, 1.6f, 1.5f);
-        WaffleTouch(step2.sieve, step2.OnShakeSieve);
+        OnTap(step2.sieve, step2.OnShakeSieve);
         step2.flour = NewSprite("flour", t, 3.5f, -2.2f, WaffleArt + "flour.png").gameObject;
         step2.spoon = WaffleSpoon(t, step2.sieve, new Vector3(1.2f, 1.2f, 0));
 
@@ -45,30 +45,30 @@ public static partial class Scenes
         Step3 step3 = t.gameObject.AddComponent<Step3>();
         step3.referenceCanvas = scaler;
         step3.bowl = WaffleBowl(t, 0, -1.5f, true);
-        step3.salt = WafflePour(WaffleTool(t, "Salt", 3.5f, 0.8f, 0.6f, 1, new Vector2(0, 0.5f)), step3.bowl, new Vector3(0.5f, 2, 0));
+        step3.salt = AddPour(NewTool("Salt", t, 3.5f, 0.8f, WaffleArt + "Salt.png", 0.6f, 1, new Vector2(0, 0.5f)), step3.bowl, new Vector3(0.5f, 2, 0));
         NewSprite("shadow", step3.salt.transform, 0.1f, -0.5f, WaffleArt + "salt_shadow.png");
-        step3.kettle = WafflePour(WaffleTool(t, "Kettle", -3.5f, 0.5f, 1.5f, 1.2f, new Vector2(0.7f, 0.3f)), step3.bowl, new Vector3(-1.5f, 1.8f, 0));
+        step3.kettle = AddPour(NewTool("Kettle", t, -3.5f, 0.5f, WaffleArt + "Kettle.png", 1.5f, 1.2f, new Vector2(0.7f, 0.3f)), step3.bowl, new Vector3(-1.5f, 1.8f, 0));
         step3.kettle.AddComponent<DynamicAsset>();
         step3.plate = NewSprite("plate", t, 3.5f, -2, WaffleArt + "2-4/plate.png").gameObject;
-        step3.butter = WaffleTool(t, "Butter", 3.5f, -1.8f, 1, 0.6f, null);
+        step3.butter = NewTool("Butter", t, 3.5f, -1.8f, WaffleArt + "Butter.png", 1, 0.6f);
         step3.butter.AddComponent<DynamicAsset>();
-        WaffleTouch(step3.butter, step3.CrackButter);
+        OnTap(step3.butter, step3.CrackButter);
 
         t = NewStep(module, "Step4");
         Step4 step4 = t.gameObject.AddComponent<Step4>();
         step4.bg = WaffleAsset(t, "bg", 0, 0, null);
         step4.bowl = WaffleBowl(t, 0, -1.5f, true);
-        step4.normalBlender = WaffleTool(t, "NormalBlender", 3.5f, 0.5f, 0.6f, 2, null);
+        step4.normalBlender = NewTool("NormalBlender", t, 3.5f, 0.5f, WaffleArt + "NormalBlender.png", 0.6f, 2);
         step4.normalBlender.AddComponent<MixLogic>();
         step4.normalBlender.AddComponent<DynamicAsset>();
         NewObject("CreamBit", step4.normalBlender.transform).AddComponent<Particle2DSystem>();
         step4.m_normalshadow = NewSprite("normalshadow", t, 3.7f, 0.3f, WaffleArt + "5-6/shadow.png").gameObject;
-        step4.elecBlender = WaffleTool(t, "ElecBlender", -3.5f, 0.5f, 1, 2, null);
+        step4.elecBlender = NewTool("ElecBlender", t, -3.5f, 0.5f, WaffleArt + "ElecBlender.png", 1, 2);
         step4.elecBlender.AddComponent<MixLogic>();
         WaffleAsset(step4.elecBlender.transform, "mixer", 0, 0, null).AddComponent<AnimationHelp>().m_loop = true;
         NewObject("CreamBit", step4.elecBlender.transform).AddComponent<Particle2DSystem>();
         step4.m_elecshadow = NewSprite("elecshadow", t, -3.3f, 0.3f, WaffleArt + "5-6/shadow.png").gameObject;
-        step4.progressSlider = WaffleSlider(canvas, "progressSlider", "Star1", "Star2", "Star3");
+        step4.progressSlider = NewProgress(canvas, "progressSlider", "Star1", "Star2", "Star3");
 
         t = NewStep(module, "Step5");
         Step5 step5 = t.gameObject.AddComponent<Step5>();
@@ -77,17 +77,17 @@ public static partial class Scenes
         step5.maker3 = WaffleMaker(t, "Maker3", 3, step5.SelectMaker);
         step5.targetPos = NewObject("targetPos", t);
         step5.targetPos.transform.localPosition = new Vector3(0, -1.2f, 0);
-        WaffleLocks(t.gameObject, "waffle_maker", step5.maker1, step5.maker2, step5.maker3);
+        AddLocks(t.gameObject, "waffle_maker", 2, RewardManager.LockType.Order, UnlockManager.UnLockType.UnLockFree, step5.maker1, step5.maker2, step5.maker3);
 
         t = NewStep(module, "Step6");
         Step6 step6 = t.gameObject.AddComponent<Step6>();
         step6.bg = WaffleAsset(t, "bg", 0, 0, null);
         step6.referenceCanvas = scaler;
         step6.maker = WaffleMakerTop(t, "maker", true);
-        step6.solidButter = WaffleTool(t, "SolidButter", 3.5f, 1, 1, 0.6f, null);
+        step6.solidButter = NewTool("SolidButter", t, 3.5f, 1, WaffleArt + "SolidButter.png", 1, 0.6f);
         step6.solidButter.AddComponent<DynamicAsset>();
         step6.solidButter.AddComponent<AnimationHelp>();
-        step6.liquidButter = WafflePour(WaffleTool(t, "LiquidButter", -3.5f, 0.5f, 0.8f, 1.6f, null), step6.maker, new Vector3(-1, 1.5f, 0));
+        step6.liquidButter = AddPour(NewTool("LiquidButter", t, -3.5f, 0.5f, WaffleArt + "LiquidButter.png", 0.8f, 1.6f), step6.maker, new Vector3(-1, 1.5f, 0));
         NewSprite("shadow", step6.liquidButter.transform, 0.1f, -0.8f, WaffleArt + "7-8/shadow.png");
         NewSprite("spray", step6.liquidButter.transform, 0.5f, 0.6f, WaffleArt + "7-8/spray.png").gameObject.SetActive(false);
         step6.plate = NewSprite("plate", t, 3.5f, 0.7f, WaffleArt + "7-8/plate.png").gameObject;
@@ -96,7 +96,7 @@ public static partial class Scenes
         Step7 step7 = t.gameObject.AddComponent<Step7>();
         step7.maker = WaffleMakerTop(t, "maker", true);
         step7.bowl = NewSprite("bowl", t, 3.5f, -1.5f, WaffleArt + "9/bowl.png").gameObject;
-        step7.spoon = WafflePour(WaffleTool(t, "Spoon", 3.5f, 0, 1.4f, 0.6f, null), null, new Vector3(0.8f, 0.8f, 0));
+        step7.spoon = AddPour(NewTool("Spoon", t, 3.5f, 0, WaffleArt + "Spoon.png", 1.4f, 0.6f), null, new Vector3(0.8f, 0.8f, 0));
         step7.spoon.AddComponent<DynamicAsset>();
         step7.spoon.GetComponent<PourTool>().disAppearAffterEffect = false;
         step7.mixture1 = NewSprite("mixture1", t, 0, 0, WaffleArt + "9/mixture.png").gameObject;
@@ -111,17 +111,17 @@ public static partial class Scenes
         t = NewStep(module, "Step8");
         Step8 step8 = t.gameObject.AddComponent<Step8>();
         step8.makerbefore = WaffleMakerTop(t, "makerbefore", false);
-        WaffleTouch(step8.makerbefore, step8.Cover);
+        OnTap(step8.makerbefore, step8.Cover);
         step8.maker = WaffleAsset(t, "maker", 0, -1, null);
         step8.makefinish = WaffleAsset(t, "makefinish", 0, -1, null);
         step8.cover = WaffleAsset(t, "cover", 0, 0, null);
-        step8.switchOff = WaffleItem(t, "switchOff", 3, -2, 0.8f, 0.8f, null);
-        WaffleTouch(step8.switchOff, step8.TurnOn);
-        step8.switchOn = WaffleItem(t, "switchOn", 3, -2, 0.8f, 0.8f, null);
-        WaffleTouch(step8.switchOn, step8.TurnOff);
+        step8.switchOff = NewItem("switchOff", t, 3, -2, WaffleArt + "switchOff.png", 0.8f, 0.8f);
+        OnTap(step8.switchOff, step8.TurnOn);
+        step8.switchOn = NewItem("switchOn", t, 3, -2, WaffleArt + "switchOn.png", 0.8f, 0.8f);
+        OnTap(step8.switchOn, step8.TurnOff);
         step8.indicatelight = NewSprite("indicatelight", t, 2.3f, -2, WaffleArt + "9/light.png").gameObject;
         step8.finishlight = NewSprite("finishlight", t, 2.3f, -2, WaffleArt + "9/finishlight.png").gameObject;
-        step8.progressSlider = WaffleSlider(canvas, "bakeSlider", "Star1", "Star2", "Right");
+        step8.progressSlider = NewProgress(canvas, "bakeSlider", "Star1", "Star2", "Right");
         step8.smoke1 = NewObject("smoke1", t);
         step8.smoke1.AddComponent<ParticleSystem>().playOnAwake = false;
         step8.smoke2 = NewObject("smoke2", t);
@@ -132,13 +132,13 @@ public static partial class Scenes
         step9.bg = WaffleAsset(t, "bg", 0, 0, null);
         step9.waffle = WaffleAsset(t, "waffle", 0, -0.5f, null);
         step9.edge = WaffleAsset(t, "edge", 0, -0.5f, null);
-        step9.cutter = WaffleTool(t, "Cutter", 3.5f, 1.5f, 0.6f, 1.2f, new Vector2(0, -0.5f));
+        step9.cutter = NewTool("Cutter", t, 3.5f, 1.5f, WaffleArt + "Cutter.png", 0.6f, 1.2f, new Vector2(0, -0.5f));
         step9.cutter.AddComponent<CutLogic>();
         step9.cutter.AddComponent<AnimationHelp>();
         step9.hint1 = WaffleHint(t, "hint1");
         step9.hint2 = WaffleHint(t, "hint2");
         step9.hint3 = WaffleHint(t, "hint3");
-        step9.progressSlider = WaffleSlider(canvas, "cutSlider", "Star1", "Star2", "Star3");
+        step9.progressSlider = NewProgress(canvas, "cutSlider", "Star1", "Star2", "Star3");
         step9.lineList = new List<GameObject>();
         for (int i = 1; i <= 4; i++)
         {
@@ -149,9 +149,9 @@ public static partial class Scenes
         Step10 step10 = t.gameObject.AddComponent<Step10>();
         step10.bg = WaffleAsset(t, "bg", 0, 0, null);
         step10.deco = deco;
-        step10.waffle1 = WaffleItem(t, "waffle1", 0, -0.5f, 3, 2.4f, null);
-        step10.waffle2 = WaffleItem(t, "waffle2", 0, -0.5f, 3, 2.4f, null);
-        step10.waffle3 = WaffleItem(t, "waffle3", 0, -0.5f, 3, 2.4f, null);
+        step10.waffle1 = NewItem("waffle1", t, 0, -0.5f, WaffleArt + "waffle1.png", 3, 2.4f);
+        step10.waffle2 = NewItem("waffle2", t, 0, -0.5f, WaffleArt + "waffle2.png", 3, 2.4f);
+        step10.waffle3 = NewItem("waffle3", t, 0, -0.5f, WaffleArt + "waffle3.png", 3, 2.4f);
         step10.syrup = WaffleAsset(t, "syrup", 0, -0.5f, null);
         step10.area = NewObject("area", t);
         step10.area.transform.localPosition = new Vector3(0, -0.5f, 0);
@@ -160,23 +160,9 @@ public static partial class Scenes
         step10.candyScroll = WaffleBar(canvas, "candyScroll", step10.SelectCandy);
         step10.sprincleScroll = WaffleBar(canvas, "sprincleScroll", step10.SelectSprincle);
         step10.fruitsScroll = WaffleBar(canvas, "fruitsScroll", step10.SelectFruits);
-        step10.toggleGroup = NewObject("toggleGroup", canvas);
-        step10.toggleGroup.AddComponent<RectTransform>();
-        ToggleGroup group = step10.toggleGroup.AddComponent<ToggleGroup>();
         step10.toggleList = new List<Toggle>();
-        string[] tabs = { "syrup", "candy", "sprincle", "fruits" };
-        for (int i = 0; i < tabs.Length; i++)
-        {
-            Toggle toggle = NewImage(tabs[i], step10.toggleGroup.transform, -440, 150 - i * 130, 110, 110).gameObject.AddComponent<Toggle>();
-            toggle.group = group;
-            toggle.isOn = i == 0;
-            step10.toggleList.Add(toggle);
-        }
-        step10.toggleList[0].onValueChanged.AddListener(on => step10.SwitchSyrup(step10.toggleList[0]));
-        step10.toggleList[1].onValueChanged.AddListener(on => step10.SwitchCandy(step10.toggleList[1]));
-        step10.toggleList[2].onValueChanged.AddListener(on => step10.SwitchSprincle(step10.toggleList[2]));
-        step10.toggleList[3].onValueChanged.AddListener(on => step10.SwitchFruits(step10.toggleList[3]));
-        step10.toggleGroup.SetActive(false);
+        step10.toggleGroup = NewTabs(canvas, new Vector2(-440, 150), new Vector2(0, -130), new Vector2(110, 110), step10.toggleList,
+            new[] { "syrup", "candy", "sprincle", "fruits" }, step10.SwitchSyrup, step10.SwitchCandy, step10.SwitchSprincle, step10.SwitchFruits);
 
         t = NewStep(module, "Step11");
         Step11 step11 = t.gameObject.AddComponent<Step11>();
@@ -207,35 +193,9 @@ public static partial class Scenes
         step11.finalFood.SetActive(false);
     }
 
-    static GameObject WaffleItem(Transform parent, string name, float x, float y, float w, float h, Vector2? trigger)
-    {
-        GameObject go = NewSprite(name, parent, x, y, WaffleArt + name + ".png").gameObject;
-        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-        if (trigger.HasValue)
-        {
-            NewObject("trigger", go.transform).transform.localPosition = trigger.Value;
-        }
-        return go;
-    }
-
-    static GameObject WaffleTool(Transform parent, string name, float x, float y, float w, float h, Vector2? trigger)
-    {
-        GameObject go = WaffleItem(parent, name, x, y, w, h, trigger);
-        go.AddComponent<MySpriteDrag>();
-        return go;
-    }
-
-    static GameObject WafflePour(GameObject go, GameObject target, Vector3 offset)
-    {
-        PourTool pour = go.AddComponent<PourTool>();
-        pour.target = target;
-        pour.targetOffset = offset;
-        return go;
-    }
-
     static GameObject WaffleSpoon(Transform step, GameObject target, Vector3 offset)
     {
-        GameObject spoon = WafflePour(WaffleTool(step, "Spoon", 3.5f, -0.8f, 1.4f, 0.6f, new Vector2(-0.6f, 0)), target, offset);
+        GameObject spoon = AddPour(NewTool("Spoon", step, 3.5f, -0.8f, WaffleArt + "Spoon.png", 1.4f, 0.6f, new Vector2(-0.6f, 0)), target, offset);
         NewSprite("food", spoon.transform, -0.5f, 0.05f, WaffleArt + "spoon_food.png");
         return spoon;
     }
@@ -247,21 +207,9 @@ public static partial class Scenes
         return go;
     }
 
-    static void WaffleTouch(GameObject go, UnityAction tap)
-    {
-        go.AddComponent<SpriteTouch>().onClick.AddListener(tap);
-    }
-
-    static void WaffleFood(Container container)
-    {
-        container.m_foodTextureArr = new List<string>();
-        container.m_foodTexturePos = new List<Vector2>();
-    }
-
     static GameObject WaffleBowl(Transform step, float x, float y, bool pour)
     {
-        GameObject bowl = WaffleItem(step, "Bowl", x, y, 3, 1.5f, null);
-        WaffleFood(bowl.AddComponent<Container>());
+        GameObject bowl = AddContainer(NewItem("Bowl", step, x, y, WaffleArt + "Bowl.png", 3, 1.5f));
         if (pour)
         {
             bowl.AddComponent<PourLogic>();
@@ -271,24 +219,24 @@ public static partial class Scenes
 
     static GameObject WaffleEgg(Transform step, string name, float x, UnityAction crack)
     {
-        GameObject egg = WaffleTool(step, name, x, 0.5f, 0.8f, 1, null);
+        GameObject egg = NewTool(name, step, x, 0.5f, WaffleArt + name + ".png", 0.8f, 1);
         egg.AddComponent<DynamicAsset>();
         egg.AddComponent<AnimationHelp>();
-        WaffleTouch(egg, crack);
+        OnTap(egg, crack);
         return egg;
     }
 
-    static GameObject WaffleMaker(Transform step, string name, float x, System.Action<GameObject> select)
+    static GameObject WaffleMaker(Transform step, string name, float x, UnityAction<GameObject> select)
     {
-        GameObject maker = WaffleItem(step, name, x, 1.5f, 3, 2, null);
+        GameObject maker = NewItem(name, step, x, 1.5f, WaffleArt + name + ".png", 3, 2);
         maker.transform.localScale = Vector3.one * 0.5f;
-        WaffleTouch(maker, () => select(maker));
+        OnTap(maker, () => select(maker));
         return maker;
     }
 
     static GameObject WaffleMakerTop(Transform step, string name, bool pour)
     {
-        GameObject maker = WaffleItem(step, name, 0, -1, 3, 2, null);
+        GameObject maker = NewItem(name, step, 0, -1, WaffleArt + name + ".png", 3, 2);
         maker.AddComponent<DynamicAsset>();
         if (pour)
         {
@@ -307,10 +255,7 @@ public static partial class Scenes
 
     static GameObject WaffleHint(Transform step, string name)
     {
-        GameObject hint = NewObject(name, step);
-        hint.transform.localPosition = new Vector3(0, -0.5f, 0);
-        hint.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(WaffleArt + "10-11/" + name + ".png");
-        hint.AddComponent<BoxCollider2D>().size = new Vector2(3, 2);
+        GameObject hint = NewItem(name, step, 0, -0.5f, WaffleArt + "10-11/" + name + ".png", 3, 2);
         hint.AddComponent<CutLogic>();
         hint.AddComponent<RenderTexturePainter>();
         hint.AddComponent<PaintCompleteChecker>();
@@ -318,47 +263,10 @@ public static partial class Scenes
         return hint;
     }
 
-    static GameObject WaffleSlider(Transform canvas, string name, params string[] marks)
+    static GameObject WaffleBar(Transform canvas, string name, UnityAction<GameObject> select)
     {
-        Image bar = NewImage(name, canvas, 0, 300, 400, 40);
-        bar.raycastTarget = false;
-        bar.gameObject.AddComponent<Slider>();
-        for (int i = 0; i < marks.Length; i++)
-        {
-            NewImage(marks[i], bar.transform, -100 + i * 100, 0, 40, 40).raycastTarget = false;
-        }
-        bar.gameObject.SetActive(false);
-        return bar.gameObject;
-    }
-
-    static GameObject WaffleBar(Transform canvas, string name, System.Action<GameObject> select)
-    {
-        GameObject bar = NewObject(name, canvas);
-        bar.AddComponent<RectTransform>().sizeDelta = new Vector2(160, 600);
-        bar.transform.localPosition = new Vector3(420, 0, 0);
-        bar.AddComponent<ScrollRectExtends>();
-        GameObject[] items = new GameObject[3];
-        for (int i = 0; i < items.Length; i++)
-        {
-            GameObject item = NewImage((i + 1).ToString(), bar.transform, 0, 150 - i * 150, 140, 140).gameObject;
-            item.AddComponent<Button>().onClick.AddListener(() => select(item));
-            NewImage("right", item.transform, 40, -40, 40, 40).gameObject.SetActive(false);
-            items[i] = item;
-        }
-        WaffleLocks(bar, name, items);
-        bar.SetActive(false);
+        GameObject bar = NewBar(canvas, name, new Vector2(420, 0), new Vector2(160, 600), 3, 150, select);
+        AddLocks(bar, name, 2, RewardManager.LockType.Order, UnlockManager.UnLockType.UnLockFree);
         return bar;
-    }
-
-    static void WaffleLocks(GameObject holder, string key, params GameObject[] items)
-    {
-        RewardManager locks = holder.AddComponent<RewardManager>();
-        locks.m_utils = new List<GameObject>(items);
-        locks.m_lockKey = key;
-        locks.m_lockSufKey = "_";
-        locks.m_beginIndex = items.Length - 1;
-        locks.m_lockType = RewardManager.LockType.Order;
-        locks.m_unlockType = UnlockManager.UnLockType.UnLockFree;
-        locks.m_lockContent = UnlockManager.UnlockContent.UnlockDecoration;
     }
 }
