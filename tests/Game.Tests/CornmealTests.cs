@@ -2,40 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CornmealTests : GameTest
+public class CornmealTests : DishTest
 {
-    static GameObject Find(string path)
+    public CornmealTests() : base(MySceneManager.CornmealScene)
     {
-        return GameObject.Find(path);
     }
 
-    static GameObject Step(int n)
-    {
-        return Find("Module").transform.Find("Steps/Step" + n).gameObject;
-    }
-
-    static GameObject Item(int step, string name)
-    {
-        return Step(step).transform.Find(name).gameObject;
-    }
-
-    static void Open()
-    {
-        UnityPlayer.StartScene(MySceneManager.CornmealScene);
-        UnityPlayer.Run(0.5f);
-    }
-
-    static void Unlock()
-    {
-        Player.Tap("Canvas/MiniShopLayer(Clone)/root/btnVideo");
-        Find("Canvas/RewardAds(Clone)").GetComponent<RewardAds>().ApproveVideo();
-        UnityPlayer.Run(1.1f);
-    }
-
-    static GameObject OpenAt(int n, params string[] foods)
+    GameObject OpenAt(int n, params string[] foods)
     {
         Open();
-        Unlock();
+        WatchVideo();
         Step(0).SetActive(false);
         Transform pot = Step(n).transform.Find(n < 7 ? "Pot" : "Bowl");
         foreach (string food in foods)
@@ -43,26 +19,7 @@ public class CornmealTests : GameTest
             pot.GetComponent<Container>().m_foodTextureArr.Add("2corn_flakes_cut/" + food + ".png");
             pot.GetComponent<Container>().m_foodTexturePos.Add(Vector2.zero);
         }
-        Step(n).SetActive(true);
-        UnityPlayer.Run(1f);
-        return Step(n);
-    }
-
-    static void Hold(GameObject tool, Vector3 to)
-    {
-        Player.Press(tool.transform.position);
-        Player.MoveTo(to);
-    }
-
-    static void Next()
-    {
-        Player.Tap("Canvas/GameUI/Btn_Next");
-        UnityPlayer.Run(1f);
-    }
-
-    static bool Ticked(string ingredient)
-    {
-        return Find("Canvas").transform.Find("MenuLayer/ingredientsGroup/" + ingredient + "/right").gameObject.activeSelf;
+        return Begin(n).gameObject;
     }
 
     [Fact]
@@ -80,7 +37,7 @@ public class CornmealTests : GameTest
         Assert.True(screenLock.enabled);
         Assert.NotNull(Find("Canvas/MiniShopLayer(Clone)"));
 
-        Unlock();
+        WatchVideo();
         Assert.False(screenLock.enabled);
         UnityPlayer.Run(43f);
         Player.Tap("Canvas/GameUI/Btn_Play");

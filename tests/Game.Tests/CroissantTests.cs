@@ -3,32 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CroissantTests : GameTest
+public class CroissantTests : DishTest
 {
-    Transform m_steps;
-
-    void Open()
+    public CroissantTests() : base(MySceneManager.CroissantScene, 1.2f, 1f)
     {
-        UnityPlayer.StartScene(MySceneManager.CroissantScene);
-        UnityPlayer.Frame();
-        m_steps = GameObject.Find("Module/Steps").transform;
-        Step(0).SetActive(false);
-    }
-
-    GameObject Step(int n)
-    {
-        return m_steps.Find("Step" + n).gameObject;
-    }
-
-    void Begin(int n)
-    {
-        Step(n).SetActive(true);
-        UnityPlayer.Run(1f);
-    }
-
-    GameObject Part(int step, string path)
-    {
-        return Step(step).transform.Find(path).gameObject;
     }
 
     static Vector3 At(GameObject go)
@@ -36,31 +14,17 @@ public class CroissantTests : GameTest
         return go.transform.position;
     }
 
-    static void Next()
-    {
-        UnityPlayer.Run(1.2f);
-        Player.Tap("Canvas/GameUI/Btn_Next");
-        UnityPlayer.Run(1f);
-    }
-
     static void Hold(GameObject tool, GameObject target, float seconds)
     {
-        Player.Press(At(tool));
-        Player.MoveTo(At(target));
+        Hold(tool, At(target));
         UnityPlayer.Run(seconds);
         Player.Release();
-    }
-
-    static bool Ticked(string ingredient)
-    {
-        return GameObject.Find("Canvas").transform.Find("MenuLayer/ingredientsGroup/" + ingredient + "/right").gameObject.activeSelf;
     }
 
     [Fact]
     public void TheSceneStartsAtStep0WithTheRecipeAndNoScreenLock()
     {
-        UnityPlayer.StartScene(MySceneManager.CroissantScene);
-        UnityPlayer.Run(0.5f);
+        Open();
         Assert.True(GameObject.Find("Module/Steps/Step0").activeSelf);
         Assert.True(GameData.instance.isShowAd);
         Assert.True(Logged("EnterModule: food1.0_core_chocolatecroissant"));
@@ -95,27 +59,25 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step1PoursSugarSaltAndYeastIntoTheBowlThenGoesOn()
     {
-        Open();
-        Begin(1);
-        GameObject bowl = Part(1, "Bowl");
+        StartAt(1);
+        GameObject bowl = Item(1, "Bowl");
         foreach (string tool in new[] { "Spoon", "Salt", "YeastSpoon" })
         {
-            Player.Drag(At(Part(1, tool)), At(bowl));
+            Player.Drag(At(Item(1, tool)), At(bowl));
         }
         UnityPlayer.Run(8f);
         Assert.False(Step(1).activeSelf);
         Assert.True(Step(2).activeSelf);
-        Assert.Equal(3, Part(2, "Bowl").GetComponent<Container>().m_foodTextureArr.Count);
+        Assert.Equal(3, Item(2, "Bowl").GetComponent<Container>().m_foodTextureArr.Count);
         Assert.True(Ticked(MenuLayer.sugar20g) && Ticked(MenuLayer.salt10g) && Ticked(MenuLayer.yeast10g));
     }
 
     [Fact]
     public void Step2SiftsTheFlourWithTwoShakesOfTheSieve()
     {
-        Open();
-        Begin(2);
-        GameObject sieve = Part(2, "Sieve");
-        Player.Drag(At(Part(2, "Spoon")), At(sieve));
+        StartAt(2);
+        GameObject sieve = Item(2, "Sieve");
+        Player.Drag(At(Item(2, "Spoon")), At(sieve));
         UnityPlayer.Run(7f);
         Player.Tap(sieve);
         UnityPlayer.Run(4f);
@@ -125,7 +87,7 @@ public class CroissantTests : GameTest
         Assert.True(Ticked(MenuLayer.flour300g));
         Next();
         Assert.True(Step(3).activeSelf);
-        Assert.Contains("4Waffles_cut/2-4/bowl_flour.png", Part(3, "Bowl").GetComponent<Container>().m_foodTextureArr);
+        Assert.Contains("4Waffles_cut/2-4/bowl_flour.png", Item(3, "Bowl").GetComponent<Container>().m_foodTextureArr);
     }
 
     [Theory]
@@ -134,10 +96,9 @@ public class CroissantTests : GameTest
     [InlineData(7, true)]
     public void StirringOverTheBowlForTwelveSecondsMixesItAndGoesOn(int step, bool next)
     {
-        Open();
-        Begin(step);
-        Hold(Part(step, "Agitator"), Part(step, "Bowl"), 12.5f);
-        Assert.True(Part(step, "Progress/Star2").activeSelf);
+        StartAt(step);
+        Hold(Item(step, "Agitator"), Item(step, "Bowl"), 12.5f);
+        Assert.True(Item(step, "Progress/Star2").activeSelf);
         UnityPlayer.Run(1f);
         if (next)
         {
@@ -150,10 +111,9 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step4GratesTheButterIntoTheBowl()
     {
-        Open();
-        Begin(4);
-        Hold(Part(4, "Cheese"), Part(4, "Grater"), 6.5f);
-        Assert.True(Part(4, "crumb4").activeSelf);
+        StartAt(4);
+        Hold(Item(4, "Cheese"), Item(4, "Grater"), 6.5f);
+        Assert.True(Item(4, "crumb4").activeSelf);
         Assert.True(Ticked(MenuLayer.grambutter100g));
         Next();
         Assert.True(Step(5).activeSelf);
@@ -162,9 +122,8 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step6PoursTheMilk()
     {
-        Open();
-        Begin(6);
-        Player.Drag(At(Part(6, "Milk")), At(Part(6, "Bowl")));
+        StartAt(6);
+        Player.Drag(At(Item(6, "Milk")), At(Item(6, "Bowl")));
         UnityPlayer.Run(7f);
         Assert.True(Ticked(MenuLayer.milk300ml));
         Next();
@@ -176,18 +135,17 @@ public class CroissantTests : GameTest
     [InlineData(10, 8f)]
     public void RollingThePinOverTheDoughRollsItOut(int step, float seconds)
     {
-        Open();
-        Begin(step);
-        GameObject stick = Part(step, "Stick");
+        StartAt(step);
+        GameObject stick = Item(step, "Stick");
         Player.Press(At(stick));
-        Player.MoveTo(At(Part(step, "Dough")));
+        Player.MoveTo(At(Item(step, "Dough")));
         UnityPlayer.Run(seconds * 0.6f);
         Assert.Equal(step == 8 ? 90 : 0, Mathf.RoundToInt(stick.transform.eulerAngles.z));
         UnityPlayer.Run(seconds * 0.45f);
         Player.Release();
         UnityPlayer.Run(1f);
         Assert.True(stick == null);
-        Assert.EndsWith(step == 8 ? "flour_snowy7.png" : "flour5.png", Part(step, "Dough").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith(step == 8 ? "flour_snowy7.png" : "flour5.png", Item(step, "Dough").GetComponent<DynamicAsset>().url);
         Next();
         Assert.True(Step(step + 1).activeSelf);
     }
@@ -195,10 +153,9 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step9PutsTheButterOnTheDoughAndFoldsItInFourTaps()
     {
-        Open();
-        Begin(9);
-        GameObject dough = Part(9, "Dough");
-        Player.Drag(At(Part(9, "Butter")), At(dough));
+        StartAt(9);
+        GameObject dough = Item(9, "Dough");
+        Player.Drag(At(Item(9, "Butter")), At(dough));
         UnityPlayer.Run(2.5f);
         for (int i = 0; i < 4; i++)
         {
@@ -212,18 +169,17 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step11CutsTwoStripsAlongTheEightMarks()
     {
-        Open();
-        Begin(11);
-        Vector3 piece = At(Part(11, "Piece1"));
-        Player.Press(At(Part(11, "Cutter")));
+        StartAt(11);
+        Vector3 piece = At(Item(11, "Piece1"));
+        Player.Press(At(Item(11, "Cutter")));
         for (int i = 1; i <= 8; i++)
         {
-            Player.MoveTo(At(Part(11, "trigger" + i)));
+            Player.MoveTo(At(Item(11, "trigger" + i)));
         }
         Player.Release();
         UnityPlayer.Run(2.5f);
-        Assert.Equal(piece.y + 0.5f, At(Part(11, "Piece1")).y, 3);
-        Assert.Equal(Color.blue, Part(11, "line4").GetComponent<SpriteRenderer>().color);
+        Assert.Equal(piece.y + 0.5f, At(Item(11, "Piece1")).y, 3);
+        Assert.Equal(Color.blue, Item(11, "line4").GetComponent<SpriteRenderer>().color);
         Next();
         Assert.True(Step(12).activeSelf);
     }
@@ -231,13 +187,12 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step12CutsByItselfOnceTheCutterTouchesTheLine()
     {
-        Open();
-        Begin(12);
-        GameObject cutter = Part(12, "Cutter");
-        Hold(cutter, Part(12, "line1"), 2f);
-        Assert.Equal(At(Part(12, "Pos1")).x, At(cutter).x, 3);
+        StartAt(12);
+        GameObject cutter = Item(12, "Cutter");
+        Hold(cutter, Item(12, "line1"), 2f);
+        Assert.Equal(At(Item(12, "Pos1")).x, At(cutter).x, 3);
         UnityPlayer.Run(3.5f);
-        Assert.EndsWith("13/flour7.png", Part(12, "Piece").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("13/flour7.png", Item(12, "Piece").GetComponent<DynamicAsset>().url);
         Next();
         Assert.True(Step(13).activeSelf);
     }
@@ -245,8 +200,7 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step13PicksAFreeFillingAndHandsItOn()
     {
-        Open();
-        Begin(13);
+        StartAt(13);
         UnityPlayer.Run(1f);
         Transform bar = GameObject.Find("Canvas/FillingScroll/Content").transform;
         Player.Tap(bar.Find("2").gameObject);
@@ -257,25 +211,24 @@ public class CroissantTests : GameTest
         UnityPlayer.Run(1f);
         Player.Tap(bar.Find("3").gameObject);
         Assert.True(bar.Find("3/right").gameObject.activeSelf);
-        Assert.EndsWith("13/filling/3.png", Part(13, "Filling").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("13/filling/3.png", Item(13, "Filling").GetComponent<DynamicAsset>().url);
         Assert.True(Ticked(MenuLayer.fillings30g));
         Next();
         Assert.True(Step(14).activeSelf);
-        Assert.EndsWith("13/filling/3.png", Part(14, "Choppingboard/Piece2/Filling").GetComponent<DynamicAsset>().url);
-        Assert.EndsWith("15-17/3.png", Part(15, "OvenWare/Croissant/Filling").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("13/filling/3.png", Item(14, "Choppingboard/Piece2/Filling").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("15-17/3.png", Item(15, "OvenWare/Croissant/Filling").GetComponent<DynamicAsset>().url);
         Assert.Equal(3, Step(16).GetComponent<Step16>().m_SelectFilling);
     }
 
     [Fact]
     public void Step14RollsTheCroissantUpInFourTaps()
     {
-        Open();
-        Begin(14);
+        StartAt(14);
         for (int i = 1; i <= 4; i++)
         {
-            Player.Tap(Part(14, "Choppingboard/Piece" + i));
+            Player.Tap(Item(14, "Choppingboard/Piece" + i));
             UnityPlayer.Run(1.1f);
-            Assert.True(Part(14, "Choppingboard/Piece" + (i + 1)).activeSelf);
+            Assert.True(Item(14, "Choppingboard/Piece" + (i + 1)).activeSelf);
         }
         Next();
         Assert.True(Step(15).activeSelf);
@@ -296,22 +249,21 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step15BakesTheCroissantOnceBothDialsAreSet()
     {
-        Open();
-        Begin(15);
+        StartAt(15);
         UnityPlayer.Run(3f);
-        GameObject panel = Part(15, "OvenPanel");
+        GameObject panel = Item(15, "OvenPanel");
         Assert.Equal(Vector3.zero, At(panel));
-        Turn(Part(15, "OvenPanel/temp"), 25);
-        Turn(Part(15, "OvenPanel/time"), 50);
+        Turn(Item(15, "OvenPanel/temp"), 25);
+        Turn(Item(15, "OvenPanel/time"), 50);
         UnityPlayer.Run(1.5f);
         Assert.False(panel.activeSelf);
         UnityPlayer.Run(3f);
-        Assert.EndsWith("15-17/croissant1.png", Part(15, "OvenWare/Croissant").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("15-17/croissant1.png", Item(15, "OvenWare/Croissant").GetComponent<DynamicAsset>().url);
         UnityPlayer.Run(11f);
-        Assert.True(Part(15, "OvenWare/Croissant/Filling").activeSelf);
-        Assert.EndsWith("15-17/croissant.png", Part(15, "OvenWare/Croissant").GetComponent<DynamicAsset>().url);
+        Assert.True(Item(15, "OvenWare/Croissant/Filling").activeSelf);
+        Assert.EndsWith("15-17/croissant.png", Item(15, "OvenWare/Croissant").GetComponent<DynamicAsset>().url);
         UnityPlayer.Run(7f);
-        Assert.Equal(At(Part(15, "Oven/openDoorPos")).x, At(Part(15, "Oven/door")).x, 3);
+        Assert.Equal(At(Item(15, "Oven/openDoorPos")).x, At(Item(15, "Oven/door")).x, 3);
         Next();
         Assert.True(Step(16).activeSelf);
     }
@@ -319,31 +271,30 @@ public class CroissantTests : GameTest
     [Fact]
     public void Step16PicksAJamAndHandsTheChoicesToStep17()
     {
-        Open();
+        SkipIntro();
         Step(16).GetComponent<Step16>().m_SelectFilling = 3;
         Begin(16);
         UnityPlayer.Run(1f);
-        Assert.EndsWith("15-17/3.png", Part(16, "Croissant/Filling").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("15-17/3.png", Item(16, "Croissant/Filling").GetComponent<DynamicAsset>().url);
         Player.Tap("Canvas/JamScroll/Content/5");
-        Assert.True(Part(16, "Jam").activeSelf);
-        Assert.False(Part(16, "EmptyJam").activeSelf);
-        Assert.EndsWith("15-17/jam/5.png", Part(16, "Jam").GetComponent<DynamicAsset>().url);
+        Assert.True(Item(16, "Jam").activeSelf);
+        Assert.False(Item(16, "EmptyJam").activeSelf);
+        Assert.EndsWith("15-17/jam/5.png", Item(16, "Jam").GetComponent<DynamicAsset>().url);
         Assert.True(Ticked(MenuLayer.jam50g));
         Next();
         Assert.True(Step(17).activeSelf);
-        Assert.EndsWith("15-17/jam/5.png", Part(17, "Jam").GetComponent<DynamicAsset>().url);
-        Assert.EndsWith("15-17/3.png", Part(17, "Croissant/Filling").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("15-17/jam/5.png", Item(17, "Jam").GetComponent<DynamicAsset>().url);
+        Assert.EndsWith("15-17/3.png", Item(17, "Croissant/Filling").GetComponent<DynamicAsset>().url);
     }
 
     [Fact]
     public void Step17IsEatenBiteByBiteThenNextSavesTheLevelAndGoesToChoose()
     {
-        Open();
-        Begin(17);
-        GameObject food = Part(17, "FinalFood");
+        StartAt(17);
+        GameObject food = Item(17, "FinalFood");
         PaintCompleteChecker eaten = food.GetComponent<PaintCompleteChecker>();
         Assert.True(food.activeSelf);
-        Assert.False(Part(17, "Croissant").activeSelf);
+        Assert.False(Item(17, "Croissant").activeSelf);
         Player.Tap(new Vector3(2.5f, 1.5f, 0));
         Assert.Equal(0f, eaten.Progress);
         Player.Tap(Vector3.zero);
@@ -373,20 +324,19 @@ public class CroissantTests : GameTest
     [Fact]
     public void TheOvenBakesOnlyOnceBothDialsReachTheirMarks()
     {
-        Open();
-        Begin(15);
+        StartAt(15);
         UnityPlayer.Run(3f);
-        GameObject panel = Part(15, "OvenPanel");
-        DynamicAsset croissant = Part(15, "OvenWare/Croissant").GetComponent<DynamicAsset>();
-        Turn(Part(15, "OvenPanel/temp"), 25);
-        Assert.InRange(Part(15, "OvenPanel/temp/point").transform.eulerAngles.z, 57f, 60f);
-        Turn(Part(15, "OvenPanel/time"), 10);
+        GameObject panel = Item(15, "OvenPanel");
+        DynamicAsset croissant = Item(15, "OvenWare/Croissant").GetComponent<DynamicAsset>();
+        Turn(Item(15, "OvenPanel/temp"), 25);
+        Assert.InRange(Item(15, "OvenPanel/temp/point").transform.eulerAngles.z, 57f, 60f);
+        Turn(Item(15, "OvenPanel/time"), 10);
         UnityPlayer.Run(5f);
         Assert.True(panel.activeSelf);
         Assert.EndsWith("croissant0.png", croissant.url);
 
-        Turn(Part(15, "OvenPanel/time"), 40);
-        Assert.Equal(328, Mathf.RoundToInt(Part(15, "OvenPanel/time/point").transform.eulerAngles.z));
+        Turn(Item(15, "OvenPanel/time"), 40);
+        Assert.Equal(328, Mathf.RoundToInt(Item(15, "OvenPanel/time/point").transform.eulerAngles.z));
         UnityPlayer.Run(5f);
         Assert.False(panel.activeSelf);
         Assert.EndsWith("croissant1.png", croissant.url);
@@ -395,20 +345,19 @@ public class CroissantTests : GameTest
     [Fact]
     public void StirringCountsOnlyWhileTheAgitatorIsOverTheBowl()
     {
-        Open();
-        Begin(3);
-        GameObject agitator = Part(3, "Agitator");
+        StartAt(3);
+        GameObject agitator = Item(3, "Agitator");
         Player.Press(At(agitator));
-        Player.MoveTo(At(Part(3, "Bowl")));
+        Player.MoveTo(At(Item(3, "Bowl")));
         UnityPlayer.Run(6f);
         Player.MoveTo(new Vector3(-3.5f, 2.5f, 0));
         UnityPlayer.Run(10f);
         Player.Release();
         UnityPlayer.Run(1f);
         Assert.True(Step(3).activeSelf);
-        Assert.False(Part(3, "Progress/Star2").activeSelf);
+        Assert.False(Item(3, "Progress/Star2").activeSelf);
 
-        Hold(agitator, Part(3, "Bowl"), 6.5f);
+        Hold(agitator, Item(3, "Bowl"), 6.5f);
         UnityPlayer.Run(1f);
         Assert.True(Step(4).activeSelf);
     }

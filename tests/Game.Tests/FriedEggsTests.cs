@@ -3,16 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class FriedEggsTests : GameTest
+public class FriedEggsTests : DishTest
 {
-    static Transform Steps
+    public FriedEggsTests() : base(MySceneManager.FriedEggsScene, 0f, 0.5f)
     {
-        get { return GameObject.Find("Module").transform.Find("Steps"); }
-    }
-
-    static GameObject Item(string path)
-    {
-        return Steps.Find(path).gameObject;
     }
 
     static Vector3 At(string path)
@@ -22,7 +16,7 @@ public class FriedEggsTests : GameTest
 
     static bool Active(string step)
     {
-        return Steps.Find(step).gameObject.activeSelf;
+        return Item(step).activeSelf;
     }
 
     static bool NextShown
@@ -34,16 +28,9 @@ public class FriedEggsTests : GameTest
         }
     }
 
-    static bool Ticked(string row)
+    void Open<T>(int mold = 3) where T : StepBase
     {
-        return GameObject.Find("Canvas").transform.Find("MenuLayer/ingredientsGroup/" + row + "/right").gameObject.activeSelf;
-    }
-
-    static void Open<T>(int mold = 3) where T : StepBase
-    {
-        UnityPlayer.StartScene(MySceneManager.FriedEggsScene);
-        UnityPlayer.Frame();
-        Item("Step0").SetActive(false);
+        SkipIntro();
         T step = Steps.Find(typeof(T).Name).GetComponent<T>();
         System.Reflection.FieldInfo field = typeof(T).GetField("selectMold");
         if (field != null)
@@ -54,17 +41,10 @@ public class FriedEggsTests : GameTest
         UnityPlayer.Run(3f);
     }
 
-    static void Next()
-    {
-        Player.Tap("Canvas/GameUI/Btn_Next");
-        UnityPlayer.Run(0.5f);
-    }
-
     [Fact]
     public void TheSceneStartsAtStep0WithTheRecipeAndNoLockThenStartGoesToTheMolds()
     {
-        UnityPlayer.StartScene(MySceneManager.FriedEggsScene);
-        UnityPlayer.Run(0.5f);
+        Open();
         Assert.True(Active("Step0"));
         Assert.True(GameData.instance.isShowAd);
         Assert.True(Logged("EnterModule: food1.0_core_friedeggandbacon"));

@@ -52,3 +52,96 @@ public abstract class GameTest : IDisposable
         return UnityPlayer.log.Exists(line => line.Contains(text));
     }
 }
+
+public abstract class DishTest : GameTest
+{
+    readonly string m_scene;
+    readonly float m_beforeNext;
+    readonly float m_afterNext;
+
+    protected DishTest(string scene, float beforeNext = 0f, float afterNext = 1f)
+    {
+        m_scene = scene;
+        m_beforeNext = beforeNext;
+        m_afterNext = afterNext;
+    }
+
+    protected static GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+
+    protected static Transform Steps
+    {
+        get { return Find("Module").transform.Find("Steps"); }
+    }
+
+    protected static GameObject Item(string path)
+    {
+        return Steps.Find(path).gameObject;
+    }
+
+    protected static GameObject Item(int step, string path)
+    {
+        return Item("Step" + step + "/" + path);
+    }
+
+    protected static GameObject Step(int n)
+    {
+        return Item("Step" + n);
+    }
+
+    protected void Open()
+    {
+        UnityPlayer.StartScene(m_scene);
+        UnityPlayer.Run(0.5f);
+    }
+
+    protected void SkipIntro()
+    {
+        UnityPlayer.StartScene(m_scene);
+        UnityPlayer.Frame();
+        Step(0).SetActive(false);
+    }
+
+    protected static Transform Begin(int n)
+    {
+        Step(n).SetActive(true);
+        UnityPlayer.Run(1f);
+        return Step(n).transform;
+    }
+
+    protected Transform StartAt(int n)
+    {
+        SkipIntro();
+        return Begin(n);
+    }
+
+    protected static void WatchVideo()
+    {
+        Player.Tap("Canvas/MiniShopLayer(Clone)/root/btnVideo");
+        Find("Canvas/RewardAds(Clone)").GetComponent<RewardAds>().ApproveVideo();
+        UnityPlayer.Run(1.1f);
+    }
+
+    protected static void Hold(GameObject tool, Vector3 to)
+    {
+        Player.Press(tool.transform.position);
+        Player.MoveTo(to);
+    }
+
+    protected void Next()
+    {
+        if (m_beforeNext > 0f)
+        {
+            UnityPlayer.Run(m_beforeNext);
+        }
+        Player.Tap("Canvas/GameUI/Btn_Next");
+        UnityPlayer.Run(m_afterNext);
+    }
+
+    protected static bool Ticked(string ingredient)
+    {
+        return Find("Canvas").transform.Find("MenuLayer/ingredientsGroup/" + ingredient + "/right").gameObject.activeSelf;
+    }
+}

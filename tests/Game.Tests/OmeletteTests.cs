@@ -2,31 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class OmeletteTests : GameTest
+public class OmeletteTests : DishTest
 {
-    static GameObject Find(string path)
+    public OmeletteTests() : base(MySceneManager.OmeletteScene, 1f, 0.5f)
     {
-        return GameObject.Find(path);
-    }
-
-    static Transform Step(string path)
-    {
-        return Find("Module/Steps").transform.Find(path);
-    }
-
-    static Transform StartAt(int step)
-    {
-        UnityPlayer.StartScene(MySceneManager.OmeletteScene);
-        UnityPlayer.Frame();
-        Step("Step0").gameObject.SetActive(false);
-        Step("Step" + step).gameObject.SetActive(true);
-        UnityPlayer.Run(1f);
-        return Step("Step" + step);
-    }
-
-    static bool Ticked(string ingredient)
-    {
-        return Find("Module").GetComponent<ModuleBase>().menuLayer.transform.Find("ingredientsGroup/" + ingredient + "/right").gameObject.activeSelf;
     }
 
     static int Layers(Transform container)
@@ -39,25 +18,16 @@ public class OmeletteTests : GameTest
         return t.GetComponent<DynamicAsset>().url;
     }
 
-    static void Next()
-    {
-        UnityPlayer.Run(1f);
-        Player.Tap("Canvas/GameUI/Btn_Next");
-        UnityPlayer.Run(0.5f);
-    }
-
     static void Whisk(Transform step, float seconds)
     {
-        Player.Press(step.Find("Agitator").position);
-        Player.MoveTo(step.Find("Bowl").position);
+        Hold(step.Find("Agitator").gameObject, step.Find("Bowl").position);
         UnityPlayer.Run(seconds);
     }
 
     [Fact]
     public void TheSceneStartsAtStep0WithTheRecipeCardAndDropsTheScreenLockOnAnUnlock()
     {
-        UnityPlayer.StartScene(MySceneManager.OmeletteScene);
-        UnityPlayer.Run(0.5f);
+        Open();
         Assert.True(Find("Module/Steps/Step0").activeSelf);
         Assert.True(GameData.instance.isShowAd);
         Assert.True(Logged("EnterModule: food1.0_core_omelette"));
@@ -91,8 +61,8 @@ public class OmeletteTests : GameTest
         }
         Assert.Equal(3, Layers(step.Find("Bowl")));
         Assert.True(Ticked(MenuLayer.eggx3));
-        Assert.True(Step("Step2").gameObject.activeSelf);
-        Assert.Equal(3, Layers(Step("Step2/Bowl")));
+        Assert.True(Step(2).activeSelf);
+        Assert.Equal(3, Layers(Steps.Find("Step2/Bowl")));
     }
 
     [Fact]
@@ -136,7 +106,7 @@ public class OmeletteTests : GameTest
         UnityPlayer.Run(8.5f);
         Player.Release();
         UnityPlayer.Run(1f);
-        Assert.True(Step("Step3").gameObject.activeSelf);
+        Assert.True(Step(3).activeSelf);
         Assert.False(step.gameObject.activeSelf);
         Assert.Null(step.Find("Agitator"));
     }
@@ -170,8 +140,8 @@ public class OmeletteTests : GameTest
         UnityPlayer.Run(5f);
         Assert.True(Ticked(MenuLayer.salt5g));
         Assert.True(Ticked(MenuLayer.blackpepper5g));
-        Assert.True(Step("Step4").gameObject.activeSelf);
-        Assert.Equal(3, Layers(Step("Step4/Bowl")));
+        Assert.True(Step(4).activeSelf);
+        Assert.Equal(3, Layers(Steps.Find("Step4/Bowl")));
     }
 
     [Fact]
@@ -183,7 +153,7 @@ public class OmeletteTests : GameTest
         UnityPlayer.Run(1f);
         Assert.Null(step.Find("Agitator"));
         Next();
-        Assert.True(Step("Step5").gameObject.activeSelf);
+        Assert.True(Step(5).activeSelf);
     }
 
     [Fact]
@@ -203,8 +173,8 @@ public class OmeletteTests : GameTest
         Assert.True(Ticked(MenuLayer.butter20g));
         UnityPlayer.Run(3f);
         Assert.True(Ticked(MenuLayer.oliveoil30ml));
-        Assert.True(Step("Step6").gameObject.activeSelf);
-        Assert.Equal(2, Layers(Step("Step6/Pot")));
+        Assert.True(Step(6).activeSelf);
+        Assert.Equal(2, Layers(Steps.Find("Step6/Pot")));
     }
 
     [Fact]
@@ -219,7 +189,7 @@ public class OmeletteTests : GameTest
         UnityPlayer.Run(7.5f);
         Transform food = step.Find("Pot/foodmask/foodRoot");
         Assert.Equal("1omellette_cut/make2/omelet5.png", Url(food.GetChild(food.childCount - 1)));
-        Assert.True(Step("Step7").gameObject.activeSelf);
+        Assert.True(Step(7).activeSelf);
     }
 
     [Fact]
@@ -234,7 +204,7 @@ public class OmeletteTests : GameTest
         UnityPlayer.Run(7.5f);
         Assert.False(step.Find("fire").gameObject.activeSelf);
         Next();
-        Assert.True(Step("Step8").gameObject.activeSelf);
+        Assert.True(Step(8).activeSelf);
     }
 
     [Fact]
@@ -257,7 +227,7 @@ public class OmeletteTests : GameTest
         Assert.Equal(0, deco.childCount);
         Assert.False(Ticked(MenuLayer.veggiesmeats50g));
         Next();
-        Assert.True(Step("Step9").gameObject.activeSelf);
+        Assert.True(Step(9).activeSelf);
     }
 
     [Fact]
@@ -269,7 +239,7 @@ public class OmeletteTests : GameTest
         Assert.True(Find("GameLayer/Table/omeletteup").activeSelf);
         Assert.True(Find("GameLayer/Table/omelettedown").activeSelf);
         Next();
-        Assert.True(Step("Step10").gameObject.activeSelf);
+        Assert.True(Step(10).activeSelf);
     }
 
     static void Pick(string bar, string item)
@@ -299,7 +269,7 @@ public class OmeletteTests : GameTest
         Pick("spoon", "3");
         Next();
 
-        Transform step11 = Step("Step11");
+        Transform step11 = Steps.Find("Step11");
         Assert.True(step11.gameObject.activeSelf);
         Assert.True(step11.Find("finalFood").gameObject.activeSelf);
         Assert.Equal("1omellette_cut/decoration/plate/2.png", Url(step11.Find("plate")));

@@ -2,37 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class WafflesTests : GameTest
+public class WafflesTests : DishTest
 {
-    static GameObject Find(string path)
+    public WafflesTests() : base(MySceneManager.WafflesScene)
     {
-        return GameObject.Find(path);
     }
 
-    static GameObject Step(int n)
-    {
-        return Find("Module").transform.Find("Steps/Step" + n).gameObject;
-    }
-
-    static GameObject Item(int step, string name)
-    {
-        return Step(step).transform.Find(name).gameObject;
-    }
-
-    static void Open()
-    {
-        UnityPlayer.StartScene(MySceneManager.WafflesScene);
-        UnityPlayer.Run(0.5f);
-    }
-
-    static void WatchVideo()
-    {
-        Player.Tap("Canvas/MiniShopLayer(Clone)/root/btnVideo");
-        Find("Canvas/RewardAds(Clone)").GetComponent<RewardAds>().ApproveVideo();
-        UnityPlayer.Run(1.1f);
-    }
-
-    static GameObject OpenAt(int n, int maker = 0)
+    GameObject OpenAt(int n, int maker = 0)
     {
         Open();
         WatchVideo();
@@ -42,27 +18,13 @@ public class WafflesTests : GameTest
         {
             step.GetType().GetField("SelectMakerNum").SetValue(step, maker);
         }
-        Step(n).SetActive(true);
-        UnityPlayer.Run(1f);
-        return Step(n);
+        return Begin(n).gameObject;
     }
 
     static void Drag(GameObject tool, Vector3 to)
     {
-        Player.Press(tool.transform.position);
-        Player.MoveTo(to);
+        Hold(tool, to);
         Player.Release();
-    }
-
-    static void Next()
-    {
-        Player.Tap("Canvas/GameUI/Btn_Next");
-        UnityPlayer.Run(1f);
-    }
-
-    static bool Ticked(string ingredient)
-    {
-        return Find("Canvas").transform.Find("MenuLayer/ingredientsGroup/" + ingredient + "/right").gameObject.activeSelf;
     }
 
     [Fact]
