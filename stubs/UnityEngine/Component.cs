@@ -72,11 +72,6 @@ namespace UnityEngine
             m_destroyed = true;
             m_gameObject.m_components.Remove(this);
         }
-
-        internal override Object CloneAsset()
-        {
-            return Prefab.Clone(this, null, false);
-        }
     }
 
     public class Behaviour : Component

@@ -11,8 +11,6 @@ namespace UnityEngine
         [NotCloned] internal SceneManagement.SceneData m_scene;
         [NotCloned] internal bool m_isAsset;
         [NotCloned] internal long m_order;
-        int m_layer;
-        string m_tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -53,17 +51,9 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public int layer
-        {
-            get { return m_layer; }
-            set { m_layer = value; }
-        }
+        public int layer { get; set; }
 
-        public string tag
-        {
-            get { return m_tag; }
-            set { m_tag = value; }
-        }
+        public string tag { get; set; } = "Untagged";
 
         public bool activeSelf
         {
@@ -269,7 +259,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in UnityPlayer.AllObjects())
             {
-                if (go.activeInHierarchy && go.m_tag == tag)
+                if (go.activeInHierarchy && go.tag == tag)
                 {
                     return go;
                 }

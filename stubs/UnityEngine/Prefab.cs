@@ -13,16 +13,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 
-        internal static Transform TransformOf(Object o)
-        {
-            if (o is GameObject)
-            {
-                return ((GameObject)o).transform;
-            }
-            return o is Component ? ((Component)o).transform : null;
-        }
-
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        internal static Object Clone(Object original)
         {
             if (Object.IsNull(original))
             {
@@ -52,10 +43,6 @@ namespace UnityEngine
                     }
                 }
                 root.name = source.name + "(Clone)";
-                if (parent != null)
-                {
-                    root.transform.SetParent(parent, worldPositionStays);
-                }
             }
             finally
             {

@@ -9,9 +9,6 @@ namespace UnityEngine
     {
         [NotCloned] internal Transform m_parent;
         [NotCloned] internal readonly List<Transform> m_children = new List<Transform>();
-        Vector3 m_localPosition = Vector3.zero;
-        Quaternion m_localRotation = Quaternion.identity;
-        Vector3 m_localScale = Vector3.one;
 
         internal Transform()
         {
@@ -19,9 +16,9 @@ namespace UnityEngine
 
         internal void CopyTransform(Transform other)
         {
-            m_localPosition = other.m_localPosition;
-            m_localRotation = other.m_localRotation;
-            m_localScale = other.m_localScale;
+            localPosition = other.localPosition;
+            localRotation = other.localRotation;
+            localScale = other.localScale;
             m_parent = other.m_parent;
             if (m_parent != null)
             {
@@ -38,45 +35,33 @@ namespace UnityEngine
         {
             get
             {
-                Matrix local = Matrix.TRS(m_localPosition, m_localRotation, m_localScale);
+                Matrix local = Matrix.TRS(localPosition, localRotation, localScale);
                 return m_parent == null ? local : m_parent.localToWorld * local;
             }
         }
 
-        public Vector3 localPosition
-        {
-            get { return m_localPosition; }
-            set { m_localPosition = value; }
-        }
+        public Vector3 localPosition { get; set; } = Vector3.zero;
 
-        public Quaternion localRotation
-        {
-            get { return m_localRotation; }
-            set { m_localRotation = value; }
-        }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
 
-        public Vector3 localScale
-        {
-            get { return m_localScale; }
-            set { m_localScale = value; }
-        }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 position
         {
             get
             {
-                return m_parent == null ? m_localPosition : m_parent.localToWorld.MultiplyPoint(m_localPosition);
+                return m_parent == null ? localPosition : m_parent.localToWorld.MultiplyPoint(localPosition);
             }
             set
             {
-                m_localPosition = m_parent == null ? value : m_parent.localToWorld.inverse.MultiplyPoint(value);
+                localPosition = m_parent == null ? value : m_parent.localToWorld.inverse.MultiplyPoint(value);
             }
         }
 
         public Quaternion rotation
         {
-            get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-            set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+            get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; }
+            set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -89,10 +74,10 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = m_localScale;
+                Vector3 s = localScale;
                 for (Transform p = m_parent; p != null; p = p.m_parent)
                 {
-                    s = Vector3.Scale(s, p.m_localScale);
+                    s = Vector3.Scale(s, p.localScale);
                 }
                 return s;
             }
@@ -111,12 +96,12 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers)
         {
-            m_localRotation = m_localRotation * Quaternion.Euler(eulers);
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         public void Rotate(Vector3 axis, float angle)
         {
-            m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
         }
 
         public Transform parent
@@ -182,7 +167,7 @@ namespace UnityEngine
                 position = pos;
                 rotation = rot;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             bool isActive = gameObject.activeInHierarchy;
             if (UnityPlayer.s_deferMessages)
@@ -293,8 +278,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        Vector2 m_sizeDelta = new Vector2(100f, 100f);
-        Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -302,21 +285,11 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Vector2 sizeDelta
-        {
-            get { return m_sizeDelta; }
-            set { m_sizeDelta = value; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_pivot; }
-            set { m_pivot = value; }
-        }
+        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
         public Rect rect
         {
-            get { return new Rect(-m_sizeDelta.x * m_pivot.x, -m_sizeDelta.y * m_pivot.y, m_sizeDelta.x, m_sizeDelta.y); }
+            get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); }
         }
 
         internal bool ContainsWorld(Vector3 world)
