@@ -89,29 +89,19 @@ public class GameUITests : GameTest
         Assert.Equal(home, Button("Btn_Next").transform.position);
     }
 
-    [Fact]
-    public void HomeCountsACompletedLevelAndReturnsToTheChooseScene()
+    [Theory]
+    [InlineData(true, MySceneManager.ChooseScene, 1)]
+    [InlineData(false, MySceneManager.HomeScene, 0)]
+    public void HomeCountsACompletedLevelAndReturnsToTheChooseSceneUnlessTheMapIsOff(bool map, string scene, int completed)
     {
-        UnityPlayer.RegisterScene(MySceneManager.ChooseScene, () => new GameObject("choose root"));
+        UnityPlayer.RegisterScene(scene, () => new GameObject("next root"));
+        m_ui.m_btnHomeMap = map;
         Messenger.DispatchEvent(GameUIManager.EVENT_SHOW_HOME_BTN);
         UnityPlayer.Run(0.5f);
         Click("Btn_Home");
         UnityPlayer.Run(0.5f);
-        Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
-        Assert.Equal(MySceneManager.ChooseScene, ActiveScene);
-    }
-
-    [Fact]
-    public void HomeGoesToTheHomeSceneWhenTheMapIsOff()
-    {
-        UnityPlayer.RegisterScene(MySceneManager.HomeScene, () => new GameObject("home root"));
-        m_ui.m_btnHomeMap = false;
-        Messenger.DispatchEvent(GameUIManager.EVENT_SHOW_HOME_BTN);
-        UnityPlayer.Run(0.5f);
-        Click("Btn_Home");
-        UnityPlayer.Run(0.5f);
-        Assert.Equal(0, UnlockManager.instance.GetLvCompleteCount());
-        Assert.Equal(MySceneManager.HomeScene, ActiveScene);
+        Assert.Equal(completed, UnlockManager.instance.GetLvCompleteCount());
+        Assert.Equal(scene, ActiveScene);
     }
 
     [Fact]
