@@ -155,6 +155,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, JsonElement> s_values;
+        static bool s_dirty;
 
         static string FilePath
         {
@@ -177,6 +178,10 @@ namespace UnityEngine
 
         internal static void Reload()
         {
+            if (s_dirty)
+            {
+                Save();
+            }
             s_values = null;
         }
 
@@ -215,11 +220,12 @@ namespace UnityEngine
         static void Set(string key, JsonElement value)
         {
             Values[key] = value;
-            Save();
+            s_dirty = true;
         }
 
         public static void Save()
         {
+            s_dirty = false;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
