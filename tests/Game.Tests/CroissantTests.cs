@@ -253,10 +253,23 @@ public class CroissantTests : DishTest
         UnityPlayer.Run(3f);
         GameObject panel = Item(15, "OvenPanel");
         Assert.Equal(Vector3.zero, At(panel));
+        Oven oven = Item(15, "Oven").GetComponent<Oven>();
+        BoxBase.VoidDelegate bake = oven.onFrameOK;
+        int bakes = 0;
+        oven.onFrameOK = () =>
+        {
+            bakes++;
+            bake();
+        };
+        Player.Press(At(Item(15, "OvenPanel/temp")));
+        Player.MoveTo(At(Item(15, "OvenPanel/temp")) + new Vector3(0.3f, 0, 0), 1);
+        Assert.Equal(112, Mathf.RoundToInt(Item(15, "OvenPanel/temp/point").transform.eulerAngles.z));
+        Player.Release();
         Turn(Item(15, "OvenPanel/temp"), 25);
         Turn(Item(15, "OvenPanel/time"), 50);
         UnityPlayer.Run(1.5f);
         Assert.False(panel.activeSelf);
+        Assert.Equal(1, bakes);
         UnityPlayer.Run(3f);
         Assert.EndsWith("15-17/croissant1.png", Item(15, "OvenWare/Croissant").GetComponent<DynamicAsset>().url);
         UnityPlayer.Run(11f);

@@ -202,7 +202,9 @@ public class WafflesTests : DishTest
         UnityPlayer.Run(0.5f);
         Assert.True(Item(8, "maker").activeSelf && Item(8, "cover").activeSelf);
         Player.Tap(Item(8, "switchOff"));
-        UnityPlayer.Run(4f);
+        UnityPlayer.Run(3f);
+        Assert.True(IsPlaying(SoundConfig.Sound_freezer_running));
+        UnityPlayer.Run(1f);
         Player.Tap(Item(8, "switchOn"));
         Slider slider = Find("Canvas/bakeSlider").GetComponent<Slider>();
         float paused = slider.value;
@@ -215,6 +217,7 @@ public class WafflesTests : DishTest
         UnityPlayer.Run(2.5f);
         Assert.True(Item(8, "makefinish").activeSelf && Item(8, "finishlight").activeSelf);
         Assert.False(Item(8, "maker").activeSelf || Item(8, "cover").activeSelf);
+        Assert.False(IsPlaying(SoundConfig.Sound_freezer_running));
         Next();
         Assert.True(Step(9).activeSelf);
     }

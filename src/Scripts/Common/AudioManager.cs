@@ -51,7 +51,7 @@ public class AudioManager : MonoBehaviour
         m_bgSource.Play();
     }
 
-    public void PlayMusic(AudioClip clip, float volume = 1f, bool loop = false, bool restart = false)
+    public void PlayMusic(AudioClip clip, float volume = 1f, bool loop = true, bool restart = false)
     {
         if (clip != null)
         {
@@ -59,7 +59,7 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    public void PlayMusic(string path, float volume = 1f, bool loop = false, bool restart = false)
+    public void PlayMusic(string path, float volume = 1f, bool loop = true, bool restart = false)
     {
         if (!string.IsNullOrEmpty(path))
         {

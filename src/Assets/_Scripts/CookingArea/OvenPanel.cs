@@ -76,7 +76,6 @@ public class OvenPanel: MonoBehaviour
         if (m_time)
             m_timeColliders = m_time.GetComponentsInChildren<Collider2D>();
 
-        SetFrameTouchEnable(true);
     }
 
     void Update()
