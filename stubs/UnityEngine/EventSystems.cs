@@ -210,6 +210,10 @@ namespace UnityEngine
 
         internal static GameObject Raycast(Vector2 screen)
         {
+            if (screen.x < 0f || screen.y < 0f || screen.x > Screen.width || screen.y > Screen.height)
+            {
+                return null;
+            }
             Camera cam = Camera.main;
             Vector3 world = cam != null ? cam.ScreenToWorldPoint(screen) : (Vector3)screen;
             GameObject best = null;

@@ -33,6 +33,10 @@ namespace UnityEngine
 
         public override bool OverlapPoint(Vector2 point)
         {
+            if (transform.flat)
+            {
+                return false;
+            }
             Vector3 local = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
             Rect r = new Rect(-size.x / 2f, -size.y / 2f, size.x, size.y);
             return local.x >= r.xMin && local.x <= r.xMax && local.y >= r.yMin && local.y <= r.yMax;

@@ -70,6 +70,15 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
+        internal bool flat
+        {
+            get
+            {
+                Vector3 s = lossyScale;
+                return Mathf.Abs(s.x) < 1e-4f || Mathf.Abs(s.y) < 1e-4f;
+            }
+        }
+
         public Vector3 lossyScale
         {
             get
@@ -294,8 +303,7 @@ namespace UnityEngine
 
         internal bool ContainsWorld(Vector3 world)
         {
-            Vector3 scale = lossyScale;
-            if (scale.x == 0f || scale.y == 0f)
+            if (flat)
             {
                 return false;
             }

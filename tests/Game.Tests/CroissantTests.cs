@@ -232,6 +232,9 @@ public class CroissantTests : DishTest
         }
         Next();
         Assert.True(Step(15).activeSelf);
+        Player.Tap("Canvas/GameUI/Btn_Next");
+        UnityPlayer.Run(1f);
+        Assert.True(Step(15).activeSelf);
     }
 
     static void Turn(GameObject dial, int moves)

@@ -52,6 +52,17 @@ public class HomeTests : GameTest
     }
 
     [Fact]
+    public void StartTappedWhileTheLogoShrinksToNothingStillOpensTheChooseScene()
+    {
+        OpenHome();
+        UnityPlayer.Run(0.3f);
+        Assert.True(GameObject.Find("Canvas/logo").transform.localScale.x < 1e-4f);
+        Player.Tap(Button(GameUIManager.HomeStartStr));
+        UnityPlayer.Run(2f);
+        Assert.Equal(MySceneManager.ChooseScene, ActiveScene);
+    }
+
+    [Fact]
     public void PolicyOpensThePolicyAddress()
     {
         OpenHome();
