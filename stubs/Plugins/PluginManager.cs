@@ -1,7 +1,7 @@
 // Stand-in for the platform SDK (PluginManager): network check, billing, ads, alerts and rate-us. The network
 // check calls back at once; a purchase starts, then ends unpaid on a later frame unless a test's own call
-// approves it; a restore reports only purchases approved that way; ads are never shown or rewarded; alerts and
-// rate-us only log.
+// approves it; a restore reports only purchases approved that way; a rewarded ad is asked for, then ends unwatched
+// on a later frame unless a test's own call approves it; other ads are never shown; alerts and rate-us only log.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +49,8 @@ public class PluginManager : MonoBehaviour
     readonly List<string> m_owned = new List<string>();
     string m_pending;
     bool m_approved;
+    Action<bool> m_pendingAd;
+    bool m_adApproved;
 
     public bool IsAdRemovedByIAP { get; set; }
 
@@ -129,7 +131,28 @@ public class PluginManager : MonoBehaviour
 
     public void ShowInterstitialRewardAd(Action<bool> done)
     {
-        Debug.Log("Interstitial reward ad not shown");
-        done(false);
+        m_pendingAd = done;
+        m_adApproved = false;
+        StartCoroutine(FinishRewardAd());
+    }
+
+    public bool ApprovePendingRewardAd()
+    {
+        m_adApproved = m_pendingAd != null;
+        return m_adApproved;
+    }
+
+    IEnumerator FinishRewardAd()
+    {
+        yield return null;
+        Action<bool> done = m_pendingAd;
+        bool watched = m_adApproved;
+        m_pendingAd = null;
+        m_adApproved = false;
+        if (!watched)
+        {
+            Debug.Log("Interstitial reward ad not shown");
+        }
+        done(watched);
     }
 }

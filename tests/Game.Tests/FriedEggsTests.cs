@@ -75,26 +75,37 @@ public class FriedEggsTests : DishTest
     }
 
     [Fact]
-    public void Step1PicksAFreeMoldButNotALockedOneThenNextGoesToStep2()
+    public void Step1PicksALockedMoldOnlyOnceItsAdIsWatchedThenNextGoesToStep2()
     {
         Open<Step1>();
         Transform items = GameObject.Find("Canvas/moldScroll/Content").transform;
-        Assert.NotNull(items.Find("6/rewardIcon"));
         Assert.Null(items.Find("5/rewardIcon"));
-        Player.Tap(items.Find("6").gameObject);
+        GameObject mold = items.Find("6").gameObject;
+        Player.Tap(mold);
         UnityPlayer.Run(0.5f);
         Assert.False(NextShown);
+        Assert.NotNull(mold.transform.Find("rewardIcon/lockImg"));
         Assert.Equal(0, Item("Step3").GetComponent<Step3>().selectMold);
 
-        Player.Tap(items.Find("5").gameObject);
+        Player.Tap(mold);
+        Assert.True(PluginManager.Instance.ApprovePendingRewardAd());
+        UnityPlayer.Frame();
+        Assert.Null(mold.transform.Find("rewardIcon/lockImg"));
+        Assert.True(IsPlaying(SoundConfig.Sound_Unlock));
+        Assert.False(NextShown);
+
+        Player.Tap(mold);
         UnityPlayer.Run(0.5f);
         Assert.True(NextShown);
-        Assert.Equal("3FriedEggsBacon_cut/choose/5.png", Item("Step1/mold").GetComponent<DynamicAsset>().url);
+        Assert.Equal("3FriedEggsBacon_cut/choose/6.png", Item("Step1/mold").GetComponent<DynamicAsset>().url);
         Next();
         Assert.True(Active("Step2"));
         Assert.False(Active("Step1"));
-        Assert.Equal(5, Item("Step3").GetComponent<Step3>().selectMold);
+        Assert.Equal(6, Item("Step3").GetComponent<Step3>().selectMold);
         Assert.Null(GameObject.Find("Canvas/moldScroll"));
+
+        Open<Step1>();
+        Assert.Null(GameObject.Find("Canvas/moldScroll/Content/6/rewardIcon"));
     }
 
     [Fact]

@@ -141,14 +141,12 @@ public class LockTests : GameTest
         Assert.Equal(2, unlocked);
     }
 
-    [Theory]
-    [InlineData(UnlockManager.UnLockType.UnLockAds)]
-    [InlineData(UnlockManager.UnLockType.UnLockVideo)]
-    public void AnAdOrVideoThatIsNotWatchedLeavesTheLock(UnlockManager.UnLockType type)
+    [Fact]
+    public void AVideoThatIsNotWatchedLeavesTheLock()
     {
-        GameObject tool = OpenModule(type, false);
+        GameObject tool = OpenModule(UnlockManager.UnLockType.UnLockVideo, false);
         Player.Tap(tool);
-        Assert.True(type == UnlockManager.UnLockType.UnLockAds ? Logged("Interstitial reward ad not shown") : GameObject.Find("Canvas/RewardAds(Clone)") != null);
+        Assert.NotNull(GameObject.Find("Canvas/RewardAds(Clone)"));
         UnityPlayer.Run(1.1f);
         Assert.True(Lock(tool).isLocked);
         Assert.NotNull(tool.transform.Find("rewardIcon/lockImg"));

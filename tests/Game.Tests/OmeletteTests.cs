@@ -263,6 +263,7 @@ public class OmeletteTests : DishTest
         Assert.Equal("1omellette_cut/decoration/Sidedishes/4.png", Url(step.Find("sweetplate/sweet")));
         Assert.Equal(Vector3.zero, Find("Canvas/drinkScroll/2").transform.localScale);
         Pick("plate", "5");
+        UnityPlayer.Frame();
         Assert.True(Logged("Alert: Unlocking requires an internet connection"));
         Assert.Equal("1omellette_cut/decoration/plate/1.png", Url(step.Find("plate")));
         Player.Tap("Canvas/plateScroll/2");
