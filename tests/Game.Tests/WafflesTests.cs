@@ -158,6 +158,7 @@ public class WafflesTests : DishTest
         Player.Tap(Item(5, "Maker2"));
         UnityPlayer.Run(1.5f);
         Assert.Equal(Item(5, "targetPos").transform.position, Item(5, "Maker2").transform.position);
+        Player.Tap(Item(5, "Maker2"));
         Next();
         Assert.True(Step(6).activeSelf);
         Assert.Equal("4Waffles_cut/7-8/2.png", Url(6, "maker"));

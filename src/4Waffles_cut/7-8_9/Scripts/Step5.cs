@@ -67,6 +67,7 @@ public class Step5 : StepBase {
                     var seq = DOTween.Sequence();
                     if (m_PrevMaker != null && m_PrevMaker.name == "Maker1") {
                         m_isSelect = false;
+                        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
                         return;
                     }
                     AudioManager.Instance.PlaySoundEffect(SoundConfig.Sound_open_close_door);
@@ -103,6 +104,7 @@ public class Step5 : StepBase {
                     var seq = DOTween.Sequence();
                     if (m_PrevMaker != null && m_PrevMaker.name == "Maker2") {
                         m_isSelect = false;
+                        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
                         return;
                     }
                     AudioManager.Instance.PlaySoundEffect(SoundConfig.Sound_open_close_door);
@@ -139,6 +141,7 @@ public class Step5 : StepBase {
                     var seq = DOTween.Sequence();
                     if (m_PrevMaker != null && m_PrevMaker.name == "Maker3") {
                         m_isSelect = false;
+                        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
                         return;
                     }
                     AudioManager.Instance.PlaySoundEffect(SoundConfig.Sound_open_close_door);
