@@ -91,6 +91,7 @@ public class Step5 : StepBase {
                         m_PrevMaker = go;
                         m_PrevPos = m_Maker1Pos;
                         m_isSelect = false;
+                        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
                         if (!m_isNextReady) {
                             m_isNextReady = true;
                             StepEnd();
@@ -128,6 +129,7 @@ public class Step5 : StepBase {
                         m_PrevMaker = go;
                         m_PrevPos = m_Maker2Pos;
                         m_isSelect = false;
+                        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
                         if (!m_isNextReady) {
                             m_isNextReady = true;
                             StepEnd();
@@ -165,6 +167,7 @@ public class Step5 : StepBase {
                         m_PrevMaker = go;
                         m_PrevPos = m_Maker3Pos;
                         m_isSelect = false;
+                        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
                         if (!m_isNextReady) {
                             m_isNextReady = true;
                             StepEnd();
@@ -174,7 +177,6 @@ public class Step5 : StepBase {
                 }
                 break;
         }
-        Messenger.DispatchEvent("EVENT_ENABLE_NEXT");
     }
 
     override protected void StepEnd() {
