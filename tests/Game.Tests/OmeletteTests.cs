@@ -240,6 +240,7 @@ public class OmeletteTests : DishTest
         Assert.True(Find("GameLayer/Table/omelettedown").activeSelf);
         Next();
         Assert.True(Step(10).activeSelf);
+        Assert.Single(UnityPlayer.log.FindAll(line => line.Contains("goStep1: 10 from: Step9")));
     }
 
     static void Pick(string bar, string item)

@@ -19,7 +19,6 @@ namespace Module1_OmeletteScene
             {
                 deco1.transform.position = omelette.transform.position;
             }
-            _nextButtonClick += nextButtonClick;
 
 
 
