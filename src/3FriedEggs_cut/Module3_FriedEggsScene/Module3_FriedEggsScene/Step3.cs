@@ -348,7 +348,7 @@ namespace Module3_FriedEggsScene
                         }
                         else
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, _rand);
+                            mold1.GetComponent<Container>().AddFood(Egg1, null, true, false, 1.5f, _rand);
                             mold1.GetComponent<Container>().AddFood(Yolk1, null, false, false, 1.2f, _rand, Vector3.one, 50);
                         }
                     }
@@ -360,7 +360,7 @@ namespace Module3_FriedEggsScene
                         }
                         else
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg2, null, false, false, 1.2f, _rand);
+                            mold1.GetComponent<Container>().AddFood(Egg2, null, true, false, 1.5f, _rand);
                             mold1.GetComponent<Container>().AddFood(Yolk2, null, false, false, 1.2f, _rand, Vector3.one, 50);
                         }
                     }
