@@ -36,6 +36,7 @@ namespace Module5_CroissantScene
         bool m_isOnCutting = false;
         bool m_isMoving1 = false;
         bool m_isMoving2 = false;
+        bool m_isStepEnd = false;
 
         bool m_isCuttingStep1 = false;
         bool m_isCuttingStep2 = false;
@@ -621,6 +622,11 @@ namespace Module5_CroissantScene
 
         protected override void StepEnd()
         {
+            if (m_isStepEnd)
+            {
+                return;
+            }
+            m_isStepEnd = true;
             AudioManager.Instance.PlaySoundEffect(SoundConfig.Vo_nice);
 
             if (cutter != null)
