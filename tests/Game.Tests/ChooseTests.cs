@@ -19,6 +19,7 @@ public class ChooseTests : GameTest
     {
         UnityPlayer.RegisterScene(MySceneManager.OmeletteScene, () => new GameObject("omelette root"));
         UnityPlayer.StartScene(MySceneManager.ChooseScene);
+        Card("omelette").transform.localScale = new Vector3(1f, 0.8f, 1f);
         UnityPlayer.Frame();
         Assert.False(CardsEnabled());
         Assert.True(IsPlaying(SoundConfig.Vo_lets_start_beautiful_day));
@@ -33,7 +34,9 @@ public class ChooseTests : GameTest
         Assert.NotEqual(Vector3.one, Card("omelette").transform.localScale);
         Assert.True(IsPlaying(SoundConfig.Vo_omellette));
         Assert.False(IsPlaying(SoundConfig.Vo_fried_egg_bacon));
-        UnityPlayer.Run(1.5f);
+        UnityPlayer.Run(0.5f);
+        Assert.Equal(new Vector3(1f, 0.8f, 1f), Card("omelette").transform.localScale);
+        UnityPlayer.Run(1f);
         Assert.Equal(MySceneManager.OmeletteScene, ActiveScene);
     }
 

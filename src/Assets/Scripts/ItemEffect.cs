@@ -63,7 +63,7 @@ public class ItemEffect : ItemEffectBase
         Sequence heightSequence = DOTween.Sequence();
         foreach (float factor in heightFactors)
         {
-            heightSequence.Append(m_transform.DOScaleY(m_originalScale.x * factor, 0.2f));
+            heightSequence.Append(m_transform.DOScaleY(m_originalScale.y * factor, 0.2f));
         }
         heightSequence.Play();
     }
