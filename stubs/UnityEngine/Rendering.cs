@@ -366,6 +366,7 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
+        public bool flipY { get; set; }
 
         public Vector2 size
         {

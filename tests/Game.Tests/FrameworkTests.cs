@@ -94,6 +94,18 @@ public class FrameworkTests : GameTest
         Assert.Equal(0, guides.childCount);
     }
 
+    [Fact]
+    public void AGuideRemovedByIndexLeavesRoomForAnother()
+    {
+        OpenModule();
+        GuideManager.Instance.ShowGuideTouch(new Vector3(-1, 0, 0), false);
+        GuideManager.Instance.ShowGuideTouch(new Vector3(1, 0, 0), false);
+        GuideManager.Instance.RemoveGuideTouch(0);
+        GuideManager.Instance.ShowGuideTouch(new Vector3(0, 1, 0), false);
+        UnityPlayer.Frame();
+        Assert.Equal(2, Find("[Guide]").transform.childCount);
+    }
+
     static GameObject Sprite(string name, Vector3 pos, float size)
     {
         SpriteRenderer sr = Scenes.NewSprite(name, null, pos.x, pos.y, "tool/" + name);

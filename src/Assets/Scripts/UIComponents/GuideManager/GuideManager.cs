@@ -104,6 +104,9 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 				count ++;
 			}
 		}
+		while(m_guidesListCommon.ContainsKey(name + count)){
+			count ++;
+		}
 
 		return count;
 	}
@@ -284,7 +287,7 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 			guide.GetComponent<SpriteRenderer>().sprite = cacheSprite["arrow2"];
 		}else if(direction == Direction.down){
 			guide.GetComponent<SpriteRenderer>().sprite = cacheSprite["arrow2"];
-			guide.GetComponent<SpriteRenderer>().flipX = true;
+			guide.GetComponent<SpriteRenderer>().flipY = true;
 		}
 		if(clean){
 			m_guidesList.Add(name,guide);
@@ -306,6 +309,8 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 				guide.GetComponent<SpriteRenderer>().enabled = true;
 				Debug.Log("===========ShowGuideTouch======" + seq.id);
 		});
+		if(delay > 0)
+			seq.PrependInterval(delay);
 		seq.SetLoops(-1);
 		if(clean){
 			seq.SetId(name);
@@ -448,6 +453,8 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 				guide.GetComponent<SpriteRenderer>().enabled = false;
 		});
 		seq.AppendInterval(2.5f);
+		if(delay > 0)
+			seq.PrependInterval(delay);
 
 		seq.SetLoops(-1);
 		if(clean){
@@ -517,6 +524,8 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 			guide.GetComponent<SpriteRenderer>().enabled = true;
 			guide.transform.position = pos;
 		});
+		if(delay > 0)
+			seq.PrependInterval(delay);
 
 		seq.SetLoops(-1);
 		if(clean){
