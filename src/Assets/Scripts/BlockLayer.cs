@@ -4,7 +4,7 @@ public class BlockLayer : MonoBehaviour
 {
     private static BlockLayer m_instance;
 
-    private void Start()
+    private void Awake()
     {
         m_instance = this;
     }
