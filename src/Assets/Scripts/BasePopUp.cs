@@ -162,6 +162,11 @@ public class BasePopUp : MonoBehaviour
                         case BasePageManager.AssetType.Sprite:
                             Texture2D texNoneRead = null;
                             texNoneRead = www.textureNonReadable;
+                            loadedTexture2D[asset.path] = texNoneRead;
+                            if (asset.type == BasePageManager.AssetType.Sprite)
+                            {
+                                loadedSprite[asset.path] = Sprite.Create(texNoneRead, new Rect(0, 0, texNoneRead.width, texNoneRead.height), Vector2.one * 0.5f, 100f, 0, asset.meshType);
+                            }
                             break;
                     }
 
@@ -403,10 +408,17 @@ public class BasePopUp : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
-        //释放已经异步加载的预加载资源
+        //释放从StreamingAssets异步加载的预加载资源
+        for (int i = 0; preLoadTextures != null && i < preLoadTextures.Length; i++)
+        {
+            if (preLoadTextures[i].folder == BasePageManager.AssetPath.Resources)
+            {
+                loadedTexture2D.Remove(preLoadTextures[i].path);
+            }
+        }
         foreach (Sprite sprite in loadedSprite.Values)
         {
-            if (sprite != null)
+            if (sprite != null && loadedTexture2D.ContainsValue(sprite.texture))
             {
                 if (sprite.textureRect.width == sprite.texture.width && sprite.textureRect.height == sprite.texture.height)
                 {
