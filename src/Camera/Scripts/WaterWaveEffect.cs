@@ -27,14 +27,15 @@ public class WaterWaveEffect : PostEffectBase {
 	}
 
 	//摄像机渲染结束调用的方法   过滤、转移摄像机渲染的结果到屏幕上之前调用
-	void OnRenderImage(Texture source , RenderTexture destination)
+	void OnRenderImage(RenderTexture source , RenderTexture destination)
 	{
 		float curWaveDis = (Time.time - waveStartTime) * waveSpeed;
 		_Material.SetFloat("_distanceFactor", distanceFactor);
 		_Material.SetFloat("_timeFactor", timeFactor);
 		_Material.SetFloat("_totalFactor", totalFactor);
-
-
+		_Material.SetFloat("_waveWidth", waveWidth);
+		_Material.SetFloat("_curWaveDis", curWaveDis);
+		_Material.SetVector("_startPos", startPos);
 
 		Graphics.Blit (source, destination, _Material);
 	}
@@ -43,13 +44,12 @@ public class WaterWaveEffect : PostEffectBase {
 	{
 		//当用户点击屏幕后，开始执行一次水波动画
 		//检测到用户点击屏幕后，重置参数
-		if(Input.GetMouseButton(0))
+		if(Input.GetMouseButtonDown(0))
 		{
 			Vector2 screenPos = Input.mousePosition;
 			startPos = new Vector4(screenPos.x/Screen.width,screenPos.y/Screen.height,0,0);
 			waveStartTime = Time.time;
 			Debug.Log ("执行了一次渲染！！！！！！"+_Material);
-			OnRenderImage (img.texture, null);
 		}
 	}
 
