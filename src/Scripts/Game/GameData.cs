@@ -239,14 +239,14 @@ public class GameData
 	public void setSupriseEffectInfo(SupriseEffectInfo info, int index)
 	{
 		Debug.Log ("setSupriseEffectInfo.pos: "+info.pos.ToString());
-		PlayerPrefs.SetString (supriseHeadPosKey, info.pos.ToString ());
-		PlayerPrefs.SetString (supriseHeadScaleKey, info.scale.ToString ());
-		PlayerPrefs.SetString (supriseHeadRotateKey, info.rotate.ToString ());
-		PlayerPrefs.SetString (supriseHeadPathKey, info.customHeadPath);
+		PlayerPrefs.SetString (supriseHeadPosKey + index, info.pos.ToString ("F3"));
+		PlayerPrefs.SetString (supriseHeadScaleKey + index, info.scale.ToString ("F3"));
+		PlayerPrefs.SetString (supriseHeadRotateKey + index, info.rotate.ToString ("F3"));
+		PlayerPrefs.SetString (supriseHeadPathKey + index, info.customHeadPath);
 
-		PlayerPrefs.SetString (supriseEffectPathKey, info.effectPath);
+		PlayerPrefs.SetString (supriseEffectPathKey + index, info.effectPath);
 
-		PlayerPrefs.SetString (supriseOriEffectPathKey, info.oriEffectPath);
+		PlayerPrefs.SetString (supriseOriEffectPathKey + index, info.oriEffectPath);
 
 		Debug.Log ("setSupriseEffectInfo.customHeadPath: " + info.customHeadPath);
 
@@ -278,13 +278,13 @@ public class GameData
 
 		SupriseEffectInfo info = new SupriseEffectInfo ();
 
-		info.pos = Vector3FromString(PlayerPrefs.GetString (supriseHeadPosKey));
+		info.pos = Vector3FromString(PlayerPrefs.GetString (supriseHeadPosKey + index));
 		Debug.Log ("getSupriseEffectInfo.pos: "+info.pos.ToString());
-		info.scale = Vector3FromString(PlayerPrefs.GetString (supriseHeadScaleKey));
-		info.rotate = Vector3FromString(PlayerPrefs.GetString (supriseHeadRotateKey));
-		info.customHeadPath = PlayerPrefs.GetString (supriseHeadPathKey);
-		info.effectPath = PlayerPrefs.GetString (supriseEffectPathKey);
-		info.oriEffectPath = PlayerPrefs.GetString (supriseOriEffectPathKey);
+		info.scale = Vector3FromString(PlayerPrefs.GetString (supriseHeadScaleKey + index));
+		info.rotate = Vector3FromString(PlayerPrefs.GetString (supriseHeadRotateKey + index));
+		info.customHeadPath = PlayerPrefs.GetString (supriseHeadPathKey + index);
+		info.effectPath = PlayerPrefs.GetString (supriseEffectPathKey + index);
+		info.oriEffectPath = PlayerPrefs.GetString (supriseOriEffectPathKey + index);
 		Debug.Log ("getSupriseEffectInfo.customHeadPath: " + info.customHeadPath);
 		
 		return info;
