@@ -86,7 +86,7 @@ public class BasePageManager : MonoBehaviour
 				cacheTexture2D[asset.path] = t;
 				if(asset.type == AssetType.Sprite)
 				{
-					cacheSprite[asset.path] = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.one * 0.5f, 100, 0, SpriteMeshType.FullRect);
+					cacheSprite[asset.path] = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.one * 0.5f, 100, 0, asset.meshType);
 				}
 				break;
 			}

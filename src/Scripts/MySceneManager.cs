@@ -97,8 +97,6 @@ public class MySceneManager : MonoBehaviour
         yield return new WaitForSeconds(delay);
 
         doReplaceScene(nextScene, showLoading);
-
-        EventHelper.sendEventByScene(nextScene);
     }
 
     void doReplaceScene(string nextScene, bool showLoading)

@@ -322,6 +322,7 @@ public class GameUIManager : MonoBehaviour
                 if (show)
                 {
                     btnObj.SetActive(show);
+                    btnObj.transform.DOKill();
                     btnObj.transform.DOMove(m_btnNextPos, 1);
                 }
                 else
@@ -440,11 +441,11 @@ public class GameUIManager : MonoBehaviour
             mySeqX.Append(menuBtnObj.transform.DOScaleX(m_originalScale.x * 1.15f, 0.2f));
             mySeqX.Append(menuBtnObj.transform.DOScaleX(m_originalScale.x * 1.0f, 0.2f));
             Sequence mySeqY = DOTween.Sequence();
-            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.x * 1.15f, 0.2f));
-            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.x * 0.9f, 0.2f));
-            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.x * 1.15f, 0.2f));
-            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.x * 0.9f, 0.2f));
-            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.x * 1.0f, 0.2f));
+            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.y * 1.15f, 0.2f));
+            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.y * 0.9f, 0.2f));
+            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.y * 1.15f, 0.2f));
+            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.y * 0.9f, 0.2f));
+            mySeqY.Append(menuBtnObj.transform.DOScaleY(m_originalScale.y * 1.0f, 0.2f));
             mySeqY.Play();
 
             //particle effect

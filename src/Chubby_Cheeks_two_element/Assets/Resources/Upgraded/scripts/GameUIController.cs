@@ -78,7 +78,7 @@ public class GameUIController : MonoBehaviour {
 	}
 
 	public IEnumerator ShowUI(float delay = 0f){
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(delay);
 		AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
 		btnStore.DOAnchorPosY (-60f, 0.2f).SetEase(Ease.OutBack);
 		btnHome.DOAnchorPosY (-60f, 0.2f).SetEase(Ease.OutBack).SetDelay(0.1f);
