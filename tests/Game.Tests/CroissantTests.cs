@@ -358,6 +358,24 @@ public class CroissantTests : DishTest
         Assert.EndsWith("croissant1.png", croissant.url);
     }
 
+    [Theory]
+    [InlineData("temp", "temperature", "time")]
+    [InlineData("time", "time", "temp")]
+    public void AnOvenWithOneDialBakesOnceThatDialIsSet(string dial, string pointer, string other)
+    {
+        SkipIntro();
+        OvenPanel panel = Item(15, "OvenPanel").GetComponent<OvenPanel>();
+        (panel.isNullTemp, panel.isNullTime) = (dial == "temp", dial == "time");
+        Object.DestroyImmediate(Item(15, "OvenPanel/" + dial));
+        Object.DestroyImmediate(Item(15, "Oven/" + pointer));
+        Begin(15);
+        UnityPlayer.Run(3f);
+        Turn(Item(15, "OvenPanel/" + other), 50);
+        UnityPlayer.Run(5f);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.EndsWith("croissant1.png", Item(15, "OvenWare/Croissant").GetComponent<DynamicAsset>().url);
+    }
+
     [Fact]
     public void StirringCountsOnlyWhileTheAgitatorIsOverTheBowl()
     {

@@ -33,8 +33,8 @@ public class OvenPanel: MonoBehaviour
     Vector2 m_framePos;                            //调节框的缺省位置   
     Vector2 m_frameScale;                          //缺省尺寸
 
-    Collider2D[] m_tempColliders;                  //温度调节点的碰撞器数组
-    Collider2D[] m_timeColliders;                  //时间控制点的碰撞器数组
+    Collider2D[] m_tempColliders = new Collider2D[0]; //温度调节点的碰撞器数组
+    Collider2D[] m_timeColliders = new Collider2D[0]; //时间控制点的碰撞器数组
 
     int m_tempCount;                               //温度移动的步长            
     int m_timeCount;                               //时间移动的步长 
@@ -140,7 +140,10 @@ public class OvenPanel: MonoBehaviour
                             GuideManager.Instance.RemoveGuideDisplay(1);
 
                     }
-                     AudioManager.Instance.PlayMusic(SoundConfig.Sound_clock_wind_up, loop: true);
+                    else
+                    {
+                        AudioManager.Instance.PlayMusic(SoundConfig.Sound_clock_wind_up, loop: true);
+                    }
                      m_timePoint.transform.localRotation = Quaternion.Euler(0, 0, m_timeRotate - m_timeCount);
 
                     if (timePointinOven)
@@ -232,13 +235,16 @@ public class OvenPanel: MonoBehaviour
     public void DoBakeAnimation(float dt)
     {
         Sequence mySequence = DOTween.Sequence();
-        mySequence.Append(m_timePoint.transform.DOLocalRotate(new Vector3(0, 0, m_timeRotate), dt));
+        if (m_timePoint)
+            mySequence.Append(m_timePoint.transform.DOLocalRotate(new Vector3(0, 0, m_timeRotate), dt));
             if (timePointinOven)
         {   Sequence mySequence2 = DOTween.Sequence();
             mySequence2.Append(timePointinOven.transform.DOLocalRotate(new Vector3(0, 0, m_timeRotate), dt));
         }
-            Debug.Log("m_tempRotate"+tempPointinOven.transform.rotation);
-            Debug.Log("m_timeRotate"+timePointinOven.transform.rotation);
+            if (tempPointinOven)
+                Debug.Log("m_tempRotate"+tempPointinOven.transform.rotation);
+            if (timePointinOven)
+                Debug.Log("m_timeRotate"+timePointinOven.transform.rotation);
      }
 
     void FinishRound()
