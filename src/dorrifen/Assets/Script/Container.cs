@@ -191,6 +191,7 @@ public class Container : MonoBehaviour
 
         if (m_mixFoodStartTimer)
         {
+            m_mixFoodTimer += Time.deltaTime;
             if (m_mixFoodshaderGo && m_mixFoodshaderGo.GetComponent<SpriteRenderer>())
             {
                 setmixfoodshader(m_mixFoodshaderGo);
@@ -426,9 +427,12 @@ public class Container : MonoBehaviour
         CheckExit(name);
         GameObject go = m_allChildList.Find((GameObject obj) =>
         {
-            return obj.name.Equals("shadow");
+            return obj && obj.name.Equals("shadow");
         });
-        go.SetActive(show);
+        if (go)
+        {
+            go.SetActive(show);
+        }
     }
 
 
@@ -571,7 +575,7 @@ public class Container : MonoBehaviour
 
     void setmixfoodshader(GameObject go)
     {
-        float t = m_totalTime == 0 ? 0 : m_Timer / m_totalTime;
+        float t = m_mixFoodTotalTime == 0 ? 0 : m_mixFoodTimer / m_mixFoodTotalTime;
         if (go && go.GetComponent<SpriteRenderer>())
         {
             go.GetComponent<SpriteRenderer>().material.SetFloat("_FloatY", t);
@@ -580,8 +584,8 @@ public class Container : MonoBehaviour
 
     public void InitMixFood(GameObject go, float dt = 1)
     {
-        m_Timer = 0;
-        m_totalTime = dt;
+        m_mixFoodTimer = 0;
+        m_mixFoodTotalTime = dt;
 
         Material shdMat = Instantiate(Resources.Load("Materials/rotateMaterial")) as Material;
         go.GetComponent<SpriteRenderer>().material = shdMat;
@@ -590,17 +594,17 @@ public class Container : MonoBehaviour
 
     public void MixFood(GameObject go)
     {
-        if (!m_startTimer)
+        if (!m_mixFoodStartTimer)
         {
-            m_startTimer = true;
+            m_mixFoodStartTimer = true;
         }
     }
 
     public void StopMixFood()
     {
-        if (m_startTimer)
+        if (m_mixFoodStartTimer)
         {
-            m_startTimer = false;
+            m_mixFoodStartTimer = false;
         }
     }
 
@@ -633,9 +637,9 @@ public class Container : MonoBehaviour
 
     public void PourFoodImmediately()
     {
-        foreach (Transform child in m_foodRoot.transform)
+        foreach (GameObject child in GetFood())
         {
-            DestroyImmediate(child.gameObject);
+            DestroyImmediate(child);
         }
     }
 
@@ -743,17 +747,18 @@ public class Container : MonoBehaviour
             return;
         }
 
-        foreach (Transform child in m_foodRoot.transform)
+        GameObject last = m_foodRoot.transform.GetChild(count - 1).gameObject;
+        foreach (GameObject child in GetFood())
         {
-            if (child.Equals(m_foodRoot.transform.GetChild(count - 1)))
+            if (child.Equals(last))
             {
                 continue;
             }
 
-            DestroyImmediate(child.gameObject);
+            DestroyImmediate(child);
         }
 
-        m_foodRoot.transform.GetChild(count - 1).GetComponent<SpriteRenderer>().sortingOrder =
+        last.GetComponent<SpriteRenderer>().sortingOrder =
             GetComponent<SpriteRenderer>().sortingOrder + 2;
     }
 
