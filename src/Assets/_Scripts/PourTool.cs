@@ -65,7 +65,7 @@ public class PourTool : MonoBehaviour
         else if (animationType == PourAnimationType.Jump)
         {
             Vector3 endJumpTrans = target.transform.position + new Vector3(targetOffset.x, targetOffset.y / 2.0f, targetOffset.z);
-            mySequence.Append(this.gameObject.transform.DOLocalJump(endJumpTrans, 1, 3, pourTime));
+            mySequence.Append(this.gameObject.transform.DOJump(endJumpTrans, 1, 3, pourTime));
         }
         else if (animationType == PourAnimationType.Circle)
         {

@@ -256,8 +256,8 @@ public class StepBase : MonoBehaviour
     protected void doCompleteScale(Transform tform, System.Action callBack = null)
     {
         Sequence mSeq = DOTween.Sequence();
-        mSeq.Append(tform.DOScale(Vector3.one * 0.1f, 0.7f).SetRelative()).SetEase(Ease.InSine);
-        mSeq.Append(tform.DOScale(-Vector3.one * 0.1f, 0.7f).SetRelative()).SetEase(Ease.OutSine);
+        mSeq.Append(tform.DOScale(Vector3.one * 0.1f, 0.7f).SetRelative().SetEase(Ease.InSine));
+        mSeq.Append(tform.DOScale(-Vector3.one * 0.1f, 0.7f).SetRelative().SetEase(Ease.OutSine));
         mSeq.OnComplete(delegate () {
             if (callBack != null)
                 callBack();
