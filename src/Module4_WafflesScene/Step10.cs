@@ -705,9 +705,9 @@ namespace Module4_WafflesScene
 				}
 			}
 
-			Transform m_step11 = this.transform.parent.Find("Step11");
-			m_step11.GetComponent<Step11>().SelectMakerNum = SelectMakerNum;
-			m_step11.GetComponent<Step11>().SelectSyrup = m_SelectSyrup;
+			Transform step11 = this.transform.parent.Find("Step11");
+			step11.GetComponent<Step11>().SelectMakerNum = SelectMakerNum;
+			step11.GetComponent<Step11>().SelectSyrup = m_SelectSyrup;
 
 			AudioManager.Instance.PlaySoundEffect(SoundConfig.Sound_clock_claps, 1.0f, 0.0f);
 			AudioManager.Instance.PlaySoundEffect(SoundConfig.Vo_voila_cant_wait_to_try, 1.0f, 0.0f);

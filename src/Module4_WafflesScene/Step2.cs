@@ -166,13 +166,13 @@ namespace Module4_WafflesScene
                 vec = new Vector2(0f, 0.5f);
             }
 
-            Transform bowl2_1 = transform.parent.Find("Step3").Find("Bowl");
-            bowl2_1.GetComponent<Container>().m_foodTextureArr = bowl.GetComponent<Container>().m_foodTextureArr;
-            bowl2_1.GetComponent<Container>().m_foodTexturePos = bowl.GetComponent<Container>().m_foodTexturePos;
+            Transform bowlStep3 = transform.parent.Find("Step3").Find("Bowl");
+            bowlStep3.GetComponent<Container>().m_foodTextureArr = bowl.GetComponent<Container>().m_foodTextureArr;
+            bowlStep3.GetComponent<Container>().m_foodTexturePos = bowl.GetComponent<Container>().m_foodTexturePos;
             string path1 = "4Waffles_cut/2-4/bowl_flour.png";
             bowl.GetComponent<Container>().AddFood(path1, null, true, false, 2f, vec);
-            bowl2_1.GetComponent<Container>().m_foodTextureArr.Add(path1);
-            bowl2_1.GetComponent<Container>().m_foodTexturePos.Add(vec);
+            bowlStep3.GetComponent<Container>().m_foodTextureArr.Add(path1);
+            bowlStep3.GetComponent<Container>().m_foodTexturePos.Add(vec);
 
             ss.AppendCallback(
                 () =>

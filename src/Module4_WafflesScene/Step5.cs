@@ -184,8 +184,8 @@ public class Step5 : StepBase {
     }
 
     void nextButtonClick() {
-        Transform SelectPanel = transform.parent.Find("Step6");
-        SelectPanel.GetComponent<Step6>().SelectMakerNum = SelectMakerNum;
+        Transform step6 = transform.parent.Find("Step6");
+        step6.GetComponent<Step6>().SelectMakerNum = SelectMakerNum;
         goStep(6);
     }
 }

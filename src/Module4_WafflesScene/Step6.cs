@@ -189,8 +189,8 @@ public class Step6 : StepBase {
     }
 
     void nextButtonClick() {
-        Transform SelectPanel = transform.parent.Find("Step7");
-        SelectPanel.GetComponent<Step7>().SelectMakerNum = SelectMakerNum;
+        Transform step7 = transform.parent.Find("Step7");
+        step7.GetComponent<Step7>().SelectMakerNum = SelectMakerNum;
         goStep(7);
     }
 }

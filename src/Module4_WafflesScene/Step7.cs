@@ -176,8 +176,8 @@ public class Step7 : StepBase {
     }
 
     void nextButtonClick() {
-        Transform SelectPanel = transform.parent.Find("Step8");
-        SelectPanel.GetComponent<Step8>().SelectMakerNum = SelectMakerNum;
+        Transform step8 = transform.parent.Find("Step8");
+        step8.GetComponent<Step8>().SelectMakerNum = SelectMakerNum;
         goStep(8);
     }
 }
