@@ -179,14 +179,14 @@ namespace Module4_WafflesScene
 
 				string url = "4Waffles_cut/10-11/sprinkles/sprinkles" + m_SelectSprincle + ".png";
 				for (int i = 0; i < 7; i++) {
-					GameObject DecoTool = null;
-					DecoTool = Instantiate(Resources.Load("Prefab/Deco")) as GameObject;
-					DecoTool.transform.SetParent (deco.transform);
-					DecoTool.transform.localScale = Vector3.one;
-					DecoTool.GetComponent<DecoTool> ().isAutoFall = true;
+					GameObject decoItem = null;
+					decoItem = Instantiate(Resources.Load("Prefab/Deco")) as GameObject;
+					decoItem.transform.SetParent (deco.transform);
+					decoItem.transform.localScale = Vector3.one;
+					decoItem.GetComponent<DecoTool> ().isAutoFall = true;
 					Vector3 endPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-					DecoTool.transform.position = new Vector3 (endPos.x + Random.Range (-0.8f, 0.8f), endPos.y + Random.Range (-0.8f, 0.8f), -deco.transform.childCount / 10000f);
-					DecoTool.GetComponent<DynamicAsset>().url = url;
+					decoItem.transform.position = new Vector3 (endPos.x + Random.Range (-0.8f, 0.8f), endPos.y + Random.Range (-0.8f, 0.8f), -deco.transform.childCount / 10000f);
+					decoItem.GetComponent<DynamicAsset>().url = url;
 				}
 				AudioManager.Instance.PlaySoundEffect(SoundConfig.Sound_sprinkles, 1.0f, 0.0f);
 
@@ -230,16 +230,16 @@ namespace Module4_WafflesScene
 				m_CreateCandyTime = Time.realtimeSinceStartup;
 
 
-				GameObject DecoTool = null;
-				DecoTool = Instantiate(Resources.Load("Prefab/Deco")) as GameObject;
-				DecoTool.transform.SetParent (deco.transform);
-				DecoTool.transform.localScale = Vector3.one;
+				GameObject decoItem = null;
+				decoItem = Instantiate(Resources.Load("Prefab/Deco")) as GameObject;
+				decoItem.transform.SetParent (deco.transform);
+				decoItem.transform.localScale = Vector3.one;
 
 				Vector3 endPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-				DecoTool.transform.position = new Vector3 (endPos.x, endPos.y, -deco.transform.childCount / 10000f);
+				decoItem.transform.position = new Vector3 (endPos.x, endPos.y, -deco.transform.childCount / 10000f);
 
 				string url = "4Waffles_cut/10-11/candies/"+m_SelectCandy+".png";
-				DecoTool.GetComponent<DynamicAsset>().url = url;
+				decoItem.GetComponent<DynamicAsset>().url = url;
 				AudioManager.Instance.PlaySoundEffect(SoundConfig.LoadingSound(), 1.0f, 0.0f);
 
 				if(m_isFirstCreateCandy){
@@ -281,16 +281,16 @@ namespace Module4_WafflesScene
 				}
 				m_CreateFruitsTime = Time.realtimeSinceStartup;
 
-				GameObject DecoTool = null;
-				DecoTool = Instantiate(Resources.Load("Prefab/Deco")) as GameObject;
-				DecoTool.transform.SetParent (deco.transform);
-				DecoTool.transform.localScale = Vector3.one;
+				GameObject decoItem = null;
+				decoItem = Instantiate(Resources.Load("Prefab/Deco")) as GameObject;
+				decoItem.transform.SetParent (deco.transform);
+				decoItem.transform.localScale = Vector3.one;
 
 				Vector3 endPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-				DecoTool.transform.position = new Vector3 (endPos.x, endPos.y, -deco.transform.childCount / 10000f);
+				decoItem.transform.position = new Vector3 (endPos.x, endPos.y, -deco.transform.childCount / 10000f);
 
 				string url = "4Waffles_cut/10-11/fruits/fruits"+m_SelectFruits+".png";
-				DecoTool.GetComponent<DynamicAsset>().url = url;
+				decoItem.GetComponent<DynamicAsset>().url = url;
 				AudioManager.Instance.PlaySoundEffect(SoundConfig.LoadingSound(), 1.0f, 0.0f);
 
 				if(m_isFirstCreateFruits){
