@@ -107,14 +107,14 @@ namespace Module5_CroissantScene
             if (Input.GetMouseButtonDown(0))
             {
                 Collider2D[] resultArray = null;
-                bool m_isHitFood = false;
+                bool isHitFood = false;
                 resultArray = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), FoodLayerMask);
                 if (resultArray != null && resultArray.Length > 0 && resultArray[0].gameObject == area)
                 {
-                    m_isHitFood = true;
+                    isHitFood = true;
                 }
 
-                if (!m_isHitFood)
+                if (!isHitFood)
                 {
                     return;
                 }

@@ -106,9 +106,9 @@ namespace Module5_CroissantScene
 				pourParticle.GetComponent<Particle2DSystem>().sortingOrder = 142;
 
 				//overlay
-				string poweroverflowurl = "4Waffles_cut/2-4/bowl_flour.png";
+				string flourUrl = "4Waffles_cut/2-4/bowl_flour.png";
 				Vector2 dis = default(Vector2) + new Vector2(0, 0);
-				sieve.GetComponent<Container>().AddFood(poweroverflowurl, null, true, false, 3, dis);
+				sieve.GetComponent<Container>().AddFood(flourUrl, null, true, false, 3, dis);
 			};
 			spoon.GetComponent<PourTool>().onPourFinish= () =>
 			{

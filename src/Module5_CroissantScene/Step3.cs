@@ -253,10 +253,10 @@ namespace Module5_CroissantScene
                         m_slider1Star2.SetActive(true);
                     }
                     // 打出混合后的面包渣
-                    string m_foodStr2 = "5Chocolate_Croissant_cut/4/mix3.png";
-                    Vector2 offsetPos2 = Vector2.zero + new Vector2(0.05f, -0.4f);
+                    string foodStr = "5Chocolate_Croissant_cut/4/mix3.png";
+                    Vector2 offsetPos = Vector2.zero + new Vector2(0.05f, -0.4f);
                     bowl.GetComponent<Container>().PourFood(true, 0.5F);
-                    m_mixFood = bowl.GetComponent<Container>().AddFood(m_foodStr2, null, true, false, 0.1F, offsetPos2, new Vector3(1, 1, 1));
+                    m_mixFood = bowl.GetComponent<Container>().AddFood(foodStr, null, true, false, 0.1F, offsetPos, new Vector3(1, 1, 1));
                     m_isBlender1Step2 = true;
                 }
                 if (m_Blender1Process >= 0.33f && !m_isBlender1Step1)
@@ -267,20 +267,20 @@ namespace Module5_CroissantScene
                         m_slider1Star1.SetActive(true);
                     }
                     // 打出混合后的面包渣
-                    string m_foodStr2 = "5Chocolate_Croissant_cut/4/mix2.png";
-                    Vector2 offsetPos2 = Vector2.zero + new Vector2(0.05f, -0.4f);
+                    string foodStr = "5Chocolate_Croissant_cut/4/mix2.png";
+                    Vector2 offsetPos = Vector2.zero + new Vector2(0.05f, -0.4f);
                     bowl.GetComponent<Container>().PourFood(true, 0.5F);
-                    m_mixFood = bowl.GetComponent<Container>().AddFood(m_foodStr2, null, true, false, 0.1F, offsetPos2, new Vector3(1, 1, 1));
+                    m_mixFood = bowl.GetComponent<Container>().AddFood(foodStr, null, true, false, 0.1F, offsetPos, new Vector3(1, 1, 1));
                     AudioManager.Instance.PlaySoundEffect(SoundConfig.Vo_keep_stirring_until_its_even);
                     m_isBlender1Step1 = true;
                 }
                 if (m_Blender1Process >= 0 && !m_isBlender1Step0)
                 {
                     // 打出混合后的面包渣
-                    string m_foodStr2 = "5Chocolate_Croissant_cut/4/mix1.png";
-                    Vector2 offsetPos2 = Vector2.zero + new Vector2(0.05f, -0.4f);
+                    string foodStr = "5Chocolate_Croissant_cut/4/mix1.png";
+                    Vector2 offsetPos = Vector2.zero + new Vector2(0.05f, -0.4f);
                     bowl.GetComponent<Container>().PourFood(true, 0.5F);
-                    m_mixFood = bowl.GetComponent<Container>().AddFood(m_foodStr2, null, true, false, 0.1F, offsetPos2);
+                    m_mixFood = bowl.GetComponent<Container>().AddFood(foodStr, null, true, false, 0.1F, offsetPos);
                     m_isBlender1Step0 = true;
                 }
 

@@ -79,8 +79,8 @@ namespace Module5_CroissantScene
 		protected override void   OnEndDragActionFood(MySpriteDrag spriteDrag)
 		{
 			base.OnEndDragActionFood (spriteDrag);
-			string go = spriteDrag.gameObject.name;
-			switch (go)
+			string objName = spriteDrag.gameObject.name;
+			switch (objName)
 			{
 			case "Agitator":
 				m_isOnBlender1Mix = false;
@@ -99,8 +99,8 @@ namespace Module5_CroissantScene
 		protected override void   OnBeginDragActionFood(MySpriteDrag spriteDrag)
 		{
 			base.OnBeginDragActionFood (spriteDrag);
-			string go = spriteDrag.gameObject.name;
-			switch (go)
+			string objName = spriteDrag.gameObject.name;
+			switch (objName)
 			{
 			case "Agitator":
 				if (m_isShowShadow)
@@ -115,8 +115,8 @@ namespace Module5_CroissantScene
 		protected override void   OnTweenBackActionFood(MySpriteDrag spriteDrag)
 		{
 			base.OnTweenBackActionFood (spriteDrag);
-			string go = spriteDrag.gameObject.name;
-			switch (go)
+			string objName = spriteDrag.gameObject.name;
+			switch (objName)
 			{
 			case "Agitator":
 				ShadowFade (m_shadow, false);
@@ -237,9 +237,9 @@ namespace Module5_CroissantScene
 						m_slider1Star2.SetActive (true);
 					}
 					string ResourceName = "5Chocolate_Croissant_cut/7-8/mix3.png";
-					Vector2 temp = default(Vector2) + new Vector2 (0.05f, -0.4f);
+					Vector2 offset = default(Vector2) + new Vector2 (0.05f, -0.4f);
 					bowl.GetComponent<Container> ().PourFood (true, 0.5f);
-					m_mixFood = bowl.GetComponent<Container> ().AddFood (ResourceName, null, true, false, 0.1f, temp, new Vector3 (1, 1, 1));
+					m_mixFood = bowl.GetComponent<Container> ().AddFood (ResourceName, null, true, false, 0.1f, offset, new Vector3 (1, 1, 1));
 					m_isBlender1Step2 = true;
 				}
 				if (m_Blender1Process >= 0.33f && !m_isBlender1Step1)
@@ -250,18 +250,18 @@ namespace Module5_CroissantScene
 						m_slider1Star1.SetActive (true);
 					}
 					string ResourceName = "5Chocolate_Croissant_cut/7-8/mix2.png";
-					Vector2 temp = default(Vector2) + new Vector2 (0.05f, -0.4f);
+					Vector2 offset = default(Vector2) + new Vector2 (0.05f, -0.4f);
 					bowl.GetComponent<Container> ().PourFood (true, 0.5f);
-					m_mixFood = bowl.GetComponent<Container> ().AddFood (ResourceName, null, true, false, 0.1f, temp, new Vector3 (1, 1, 1));
+					m_mixFood = bowl.GetComponent<Container> ().AddFood (ResourceName, null, true, false, 0.1f, offset, new Vector3 (1, 1, 1));
 					AudioManager.Instance.PlaySoundEffect (SoundConfig.Vo_keep_stirring_until_its_even);
 					m_isBlender1Step1 = true;
 				}
 				if (m_Blender1Process >= 0 && !m_isBlender1Step0)
 				{
 					string ResourceName = "5Chocolate_Croissant_cut/7-8/mix1.png";
-					Vector2 temp = default(Vector2) + new Vector2 (0.05f, -0.4f);
+					Vector2 offset = default(Vector2) + new Vector2 (0.05f, -0.4f);
 					bowl.GetComponent<Container> ().PourFood (true, 0.5f);
-					m_mixFood = bowl.GetComponent<Container> ().AddFood (ResourceName, null, true, false, 0.1f, temp, new Vector3 (0, 0, 0));
+					m_mixFood = bowl.GetComponent<Container> ().AddFood (ResourceName, null, true, false, 0.1f, offset, new Vector3 (0, 0, 0));
 					m_isBlender1Step0 = true;
 				}
 				m_isOnBlender1Mix = true;

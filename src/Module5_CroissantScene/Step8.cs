@@ -63,8 +63,8 @@ namespace Module5_CroissantScene
 		protected override void OnEndDragActionFood(MySpriteDrag spriteDrag)
 		{
 			base.OnEndDragActionFood (spriteDrag);
-			string go = spriteDrag.gameObject.name;
-			switch (go)
+			string objName = spriteDrag.gameObject.name;
+			switch (objName)
 			{
 			case "Stick":
 				m_isOnRollMix = false;
@@ -152,12 +152,12 @@ namespace Module5_CroissantScene
 					m_isRollFinish = true;
 					AudioManager.Instance.StopMusicByPath (SoundConfig.Sound_rolling_pin);
 					AudioManager.Instance.PlaySoundEffect (SoundConfig.Sound_ding);
-					GameObject tempPre1 = GameObject.Instantiate (Resources.Load ("Prefab/Finish")) as GameObject;
-					tempPre1.transform.SetParent (dough.transform);
-					tempPre1.GetComponent<Particle2DSystem> ().sortingLayerName = "UI";
-					tempPre1.GetComponent<Particle2DSystem> ().sortingOrder = 100;
-					tempPre1.GetComponent<Particle2DSystem> ().Play ();
-					tempPre1.GetComponent<Particle2DSystem> ().transform.localPosition = new Vector3 (0,0,0);
+					GameObject particle = GameObject.Instantiate (Resources.Load ("Prefab/Finish")) as GameObject;
+					particle.transform.SetParent (dough.transform);
+					particle.GetComponent<Particle2DSystem> ().sortingLayerName = "UI";
+					particle.GetComponent<Particle2DSystem> ().sortingOrder = 100;
+					particle.GetComponent<Particle2DSystem> ().Play ();
+					particle.GetComponent<Particle2DSystem> ().transform.localPosition = new Vector3 (0,0,0);
 					string ResourceName = "5Chocolate_Croissant_cut/9-10/flour_snowy7.png";
 					dough.GetComponent<DynamicAsset> ().url = ResourceName;
 					dough.transform.localScale = Vector3.one;

@@ -72,23 +72,23 @@ namespace Module5_CroissantScene
 			butter.GetComponent<MySpriteDrag> ().SetDefaultScale ();
 			butter.GetComponent<MySpriteDrag> ().enabled = false;
 			// sequence 移动，缩放的动画
-			DG.Tweening.Sequence backbutSqu = DOTween.Sequence ();
+			DG.Tweening.Sequence butterSequence = DOTween.Sequence ();
 			// 黄油先向上的动画
-			backbutSqu.Append(
+			butterSequence.Append(
 				butter.transform.DOMove (dough.transform.position + new Vector3 (0, 3, 0), 1f)
 			);
 			// 设置黄油的图层到屏幕里面
-			backbutSqu.AppendCallback (() => {
+			butterSequence.AppendCallback (() => {
 				butter.GetComponent<SpriteRenderer>().sortingLayerName = itemsortingLayerName;
 			});
 			// 黄油再从上往下移动
-			backbutSqu.Append(
+			butterSequence.Append(
 				butter.transform.DOMove (dough.transform.position+new Vector3(0.2f,0.2f,0), 1f)
 			);
-			backbutSqu.Join(
+			butterSequence.Join(
 				butter.transform.DOScale (Vector3.one * 1.5f, 1f)
 			);
-			backbutSqu.AppendCallback (()=>{
+			butterSequence.AppendCallback (()=>{
 				AudioManager.Instance.PlaySoundEffect(SoundConfig.Sound_drag_corn);
 				if (plate)
 				{
