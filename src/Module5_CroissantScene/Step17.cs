@@ -12,7 +12,7 @@ namespace Module5_CroissantScene
 		public GameObject emptybutter;
 		public GameObject jam;
 		public GameObject emptyjam;
-		public LayerMask FoodLayerMask = unchecked((LayerMask)(-1));
+		public LayerMask FoodLayerMask = -1;
 
 		public int m_SelectFilling=-1;
 		public int m_SelectJam=-1;
