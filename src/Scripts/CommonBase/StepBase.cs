@@ -18,7 +18,7 @@ public class StepBase : MonoBehaviour
     protected string[] voices10 = { "Great.mp3", "Nice.mp3", "Good job.mp3", "Fabulous.mp3", "Great choice.mp3", "Kids Laughing 2.mp3", "Kids Laughing3.mp3", "Good.mp3", "Yummy.mp3", "Wow you are very talented.mp3" };
 
     // cache obj
-    protected Dictionary<string, Vector3> oriPostions = new Dictionary<string, Vector3>();
+    protected Dictionary<string, Vector3> oriPositions = new Dictionary<string, Vector3>();
     protected Dictionary<string, string> oriUrls = new Dictionary<string, string>();
     protected Dictionary<string, bool> oriActives = new Dictionary<string, bool>();
     protected int m_initCount = 0;
@@ -264,7 +264,7 @@ public class StepBase : MonoBehaviour
         });
     }
 
-    protected virtual void Movein(GameObject go, float tweentime = 0.8f, float offset = 10, Vector3 vecpos = default(Vector3))
+    protected virtual void Movein(GameObject go, float tweentime = enterTime, float offset = 10, Vector3 vecpos = default(Vector3))
     {
         Vector3 moveinpos = go.transform.position;
         Debug.Log("========moveinpos=======   " + moveinpos);
@@ -290,7 +290,7 @@ public class StepBase : MonoBehaviour
         });
     }
 
-    protected virtual void Moveout(GameObject go, float tweentime = 0.8f, bool isdestroy = false, float offset = 10)
+    protected virtual void Moveout(GameObject go, float tweentime = exitTime, bool isdestroy = false, float offset = exitPositionX)
     {
         disableDrag(go);
         disableTouch(go);
