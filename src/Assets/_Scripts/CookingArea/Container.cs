@@ -294,7 +294,7 @@ public class Container : MonoBehaviour
 
     public void AddBody(Texture2D body, int sortorder = 0)
     {
-        CheckExit("body");
+        CheckExist("body");
         GameObject bodygo = CreateObject(body);
         bodygo.name = "body";
         bodygo.transform.localPosition = new Vector3(0, 0, 0);
@@ -307,7 +307,7 @@ public class Container : MonoBehaviour
 
     public void AddBack(Texture2D body, int sortorder = 0)
     {
-        CheckExit("back");
+        CheckExist("back");
         GameObject bodygo = CreateObject(body);
         bodygo.name = "back";
         bodygo.transform.localPosition = new Vector3(0, 0, 0);
@@ -320,7 +320,7 @@ public class Container : MonoBehaviour
 
     public void AddFront(Texture2D body, string name = "front", Vector2 pos = default(Vector2))
     {
-        CheckExit(name);
+        CheckExist(name);
         GameObject bodygo = CreateObject(body);
         bodygo.name = name;
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -331,7 +331,7 @@ public class Container : MonoBehaviour
 
     public void AddSubFront(Texture2D body, string name = "subfront", Vector2 pos = default(Vector2))
     {
-        CheckExit(name);
+        CheckExist(name);
         GameObject bodygo = CreateObject(body);
         bodygo.name = name;
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -342,7 +342,7 @@ public class Container : MonoBehaviour
 
     public void AddShadow(Texture2D body, Vector2 pos = default(Vector2))
     {
-        CheckExit("shadow");
+        CheckExist("shadow");
         GameObject bodygo = CreateObject(body);
         bodygo.name = "shadow";
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -353,7 +353,7 @@ public class Container : MonoBehaviour
 
     public void AddFrontShadow(Texture2D body, Vector2 pos = default(Vector2))
     {
-        CheckExit("shadow");
+        CheckExist("shadow");
         GameObject bodygo = CreateObject(body);
         bodygo.name = "shadow";
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -365,7 +365,7 @@ public class Container : MonoBehaviour
 
     public void AddBody(string path, int sortorder = 1)
     {
-        CheckExit("body");
+        CheckExist("body");
         GameObject bodygo = CreateObject(path, null);
         bodygo.name = "body";
         bodygo.transform.localPosition = new Vector3(0, 0, 0);
@@ -378,7 +378,7 @@ public class Container : MonoBehaviour
 
     public void AddBack(string path, int sortorder = 0)
     {
-        CheckExit("back");
+        CheckExist("back");
         GameObject bodygo = CreateObject(path, null);
         bodygo.name = "back";
         bodygo.transform.localPosition = new Vector3(0, 0, 0);
@@ -391,7 +391,7 @@ public class Container : MonoBehaviour
 
     public void AddFront(string path, string name = "front", Vector2 pos = default(Vector2), int sortorder = 100)
     {
-        CheckExit(name);
+        CheckExist(name);
         GameObject bodygo = CreateObject(path, null);
         bodygo.name = name;
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -402,7 +402,7 @@ public class Container : MonoBehaviour
 
     public void AddSubFront(string path, string name = "subfront", Vector2 pos = default(Vector2), int sortorder = 80)
     {
-        CheckExit(name);
+        CheckExist(name);
         GameObject bodygo = CreateObject(path, null);
         bodygo.name = name;
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -413,7 +413,7 @@ public class Container : MonoBehaviour
 
     public void AddShadow(string path, Vector2 pos = default(Vector2))
     {
-        CheckExit("shadow");
+        CheckExist("shadow");
         GameObject bodygo = CreateObject(path, null);
         bodygo.name = "shadow";
         bodygo.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -424,7 +424,7 @@ public class Container : MonoBehaviour
 
     public void showShadow(bool show = true)
     {
-        CheckExit(name);
+        CheckExist(name);
         GameObject go = m_allChildList.Find((GameObject obj) =>
         {
             return obj && obj.name.Equals("shadow");
@@ -459,7 +459,7 @@ public class Container : MonoBehaviour
         return foodgo;
     }
 
-    void CheckExit(string name)
+    void CheckExist(string name)
     {
         Transform t = m_parent.transform.Find(name);
         if (t != null)
