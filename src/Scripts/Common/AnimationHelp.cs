@@ -19,7 +19,7 @@ public class AnimationHelp : MonoBehaviour {
     public VoidDelegate loopFinishCallback;
     public VoidDelegate preloadFinishCallback;
     private List<string> m_animationList = new List<string>();
-    private Texture2D m_texuteOrig;
+    private Texture2D m_textureOrig;
     private List<GameObject> m_animationGoList = new List<GameObject>();
 
     // Use this for initialization
@@ -37,7 +37,7 @@ public class AnimationHelp : MonoBehaviour {
     void Awake() {
         
         if (gameObject.GetComponent<SpriteRenderer>() && gameObject.GetComponent<SpriteRenderer>().sprite) {
-            m_texuteOrig = gameObject.GetComponent<SpriteRenderer>().sprite.texture;
+            m_textureOrig = gameObject.GetComponent<SpriteRenderer>().sprite.texture;
         }
     }
 
