@@ -114,8 +114,8 @@ public class ScreenCapture:MonoBehaviour {
 
     public Sprite CaptureSprite(bool haveUI = false)
     {
-        Texture2D m_tex2d = CaptureTexture2D(haveUI);
-        Sprite sprite= Sprite.Create(m_tex2d, new Rect(0, 0, m_tex2d.width, m_tex2d.height), Vector2.one * 0.5f);
+        Texture2D tex2d = CaptureTexture2D(haveUI);
+        Sprite sprite= Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), Vector2.one * 0.5f);
         return sprite;
     }
 
