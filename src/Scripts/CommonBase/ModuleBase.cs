@@ -118,10 +118,10 @@ public class ModuleBase : MonoBehaviour
 
     protected void UnLockStart()
     {
-        string goName = "Start";
-        string currStepName = "0";
-        Transform currstep = this.transform.Find("Step" + goName);
-        Transform nextStep = this.transform.Find("Step" + currStepName);
+        string currStepName = "Start";
+        string nextStepName = "0";
+        Transform currstep = this.transform.Find("Step" + currStepName);
+        Transform nextStep = this.transform.Find("Step" + nextStepName);
         currstep.gameObject.SetActive(false);
         nextStep.gameObject.SetActive(true);
     }
