@@ -19,10 +19,10 @@ public class ConfirmPopUpController : PopupLayer
 
     public static PopupLayer CreateAlert( )
     {
-        RectTransform old_layer = Resources.Load<RectTransform>("Prefab/PopupLayer");
-        if (old_layer)
+        RectTransform layerPrefab = Resources.Load<RectTransform>("Prefab/PopupLayer");
+        if (layerPrefab)
         {
-            RectTransform layer = UnityEngine.Object.Instantiate(old_layer) as RectTransform;
+            RectTransform layer = UnityEngine.Object.Instantiate(layerPrefab);
             layer.SetParent(GameObject.Find("/Canvas").transform, false);
             layer.localScale = Vector3.one;
             layer.localPosition = Vector3.zero;

@@ -81,11 +81,11 @@ public class ExitPopUp : MonoBehaviour
     }
     public static ExitPopUp CreateAlert()
     {
-        RectTransform old_layer = ExitLayer;
+        RectTransform layerPrefab = ExitLayer;
 
-        if (old_layer)
+        if (layerPrefab)
         {
-            RectTransform layer = UnityEngine.Object.Instantiate(old_layer) as RectTransform;
+            RectTransform layer = UnityEngine.Object.Instantiate(layerPrefab);
             layer.SetParent(GameObject.Find("/Canvas").transform, false);
             layer.localScale = Vector3.one;
             layer.localPosition = Vector3.zero;
