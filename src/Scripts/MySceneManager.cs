@@ -103,7 +103,7 @@ public class MySceneManager : MonoBehaviour
     {
         Messenger.DispatchEvent(EVENT_REPLACE_SCENE);
 
-        GameObject loadScene = Instantiate(Resources.Load<GameObject>("LoadingScene")) as GameObject;
+        GameObject loadScene = Instantiate(Resources.Load<GameObject>("LoadingScene"));
         LoadingScene loading = loadScene.GetComponent<LoadingScene>();
         loading.delay = 0.5f;
         loading.isAutoLoad = true;

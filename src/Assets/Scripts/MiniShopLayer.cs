@@ -86,7 +86,7 @@ public class MiniShopLayer : ShopPopUpController
                 break;
 
             case 3:
-                GameObject lay = (GameObject)Instantiate(Resources.Load("Prefab/ShopLayer") as GameObject);
+                GameObject lay = Instantiate(Resources.Load("Prefab/ShopLayer") as GameObject);
                 lay.transform.SetParent(this.transform.parent, false);
                 break;
 

@@ -9,7 +9,7 @@ public class ShopPopUpController : PurchaseController
 
     public static void ShowShop(Transform parent)
     {
-        GameObject lay = (GameObject)Instantiate(Resources.Load("Prefab/ShopLayer") as GameObject);
+        GameObject lay = Instantiate(Resources.Load("Prefab/ShopLayer") as GameObject);
         lay.transform.SetParent(parent, false);
     }
 
