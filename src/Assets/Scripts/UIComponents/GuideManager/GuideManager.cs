@@ -57,11 +57,11 @@ public class GuideManager : UnityEngine.MonoBehaviour {
         m_instance = this;
         DontDestroyOnLoad(this.gameObject);
 
-		LoadTexute("hand",SpriteLoader.ResourceType.Resources);
-		LoadTexute("click0",SpriteLoader.ResourceType.Resources);
-		LoadTexute("click1",SpriteLoader.ResourceType.Resources);
-		LoadTexute("click2",SpriteLoader.ResourceType.Resources);
-		LoadTexute("direction_button",SpriteLoader.ResourceType.Resources);
+		LoadTexture("hand",SpriteLoader.ResourceType.Resources);
+		LoadTexture("click0",SpriteLoader.ResourceType.Resources);
+		LoadTexture("click1",SpriteLoader.ResourceType.Resources);
+		LoadTexture("click2",SpriteLoader.ResourceType.Resources);
+		LoadTexture("direction_button",SpriteLoader.ResourceType.Resources);
 	}
 	
 	// Use this for initialization
@@ -74,7 +74,7 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 		
 	}
 
-	public void LoadTexute(string name, SpriteLoader.ResourceType type = SpriteLoader.ResourceType.Resources){
+	public void LoadTexture(string name, SpriteLoader.ResourceType type = SpriteLoader.ResourceType.Resources){
 		string path = name;
 		if(type == SpriteLoader.ResourceType.StreamingAssets){
 			path = name + ".png";
@@ -389,63 +389,63 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 		Vector2 size = guide.GetComponent<SpriteRenderer>().size;
 		guide.transform.position = pos -  new Vector3(-0.4f*size.x ,0.41000003f*size.y);
 		
-		GameObject cirlce0 = new GameObject("circle_click0");
-		cirlce0.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
-		cirlce0.GetComponent<SpriteRenderer>().sortingOrder = -1;
-		cirlce0.transform.SetParent(guide.transform,false);
-		cirlce0.transform.localPosition = new Vector3(-0.4f*size.x ,0.41000003f*size.y);
-		cirlce0.GetComponent<SpriteRenderer>().sprite = cacheSprite["click0"];
+		GameObject circle0 = new GameObject("circle_click0");
+		circle0.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
+		circle0.GetComponent<SpriteRenderer>().sortingOrder = -1;
+		circle0.transform.SetParent(guide.transform,false);
+		circle0.transform.localPosition = new Vector3(-0.4f*size.x ,0.41000003f*size.y);
+		circle0.GetComponent<SpriteRenderer>().sprite = cacheSprite["click0"];
 
-		GameObject cirlce1 = new GameObject("circle_click1");
-		cirlce1.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
-		cirlce1.GetComponent<SpriteRenderer>().sortingOrder = -1;
-		cirlce1.transform.SetParent(guide.transform,false);
-		cirlce1.transform.localPosition = new Vector3(-0.4f*size.x ,0.41000003f*size.y);
-		cirlce1.GetComponent<SpriteRenderer>().sprite = cacheSprite["click1"];
+		GameObject circle1 = new GameObject("circle_click1");
+		circle1.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
+		circle1.GetComponent<SpriteRenderer>().sortingOrder = -1;
+		circle1.transform.SetParent(guide.transform,false);
+		circle1.transform.localPosition = new Vector3(-0.4f*size.x ,0.41000003f*size.y);
+		circle1.GetComponent<SpriteRenderer>().sprite = cacheSprite["click1"];
 
-		GameObject cirlce2 = new GameObject("circle_click2");
-		cirlce2.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
-		cirlce2.GetComponent<SpriteRenderer>().sortingOrder = -1;
-		cirlce2.transform.SetParent(guide.transform,false);
-		cirlce2.transform.localPosition = new Vector3(-0.4f*size.x ,0.41000003f*size.y);
-		cirlce2.GetComponent<SpriteRenderer>().sprite = cacheSprite["click2"];
+		GameObject circle2 = new GameObject("circle_click2");
+		circle2.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
+		circle2.GetComponent<SpriteRenderer>().sortingOrder = -1;
+		circle2.transform.SetParent(guide.transform,false);
+		circle2.transform.localPosition = new Vector3(-0.4f*size.x ,0.41000003f*size.y);
+		circle2.GetComponent<SpriteRenderer>().sprite = cacheSprite["click2"];
 
 		Sequence seq = DOTween.Sequence();
 		DOTween.useSafeMode = true;
 		seq.AppendCallback(()=>{
 				guide.GetComponent<SpriteRenderer>().enabled = true;
-				cirlce0.GetComponent<SpriteRenderer>().enabled = false;
-				cirlce1.GetComponent<SpriteRenderer>().enabled = false;
-				cirlce2.GetComponent<SpriteRenderer>().enabled = false;
+				circle0.GetComponent<SpriteRenderer>().enabled = false;
+				circle1.GetComponent<SpriteRenderer>().enabled = false;
+				circle2.GetComponent<SpriteRenderer>().enabled = false;
 		});
 		seq.AppendInterval(0.5f);
 		seq.AppendCallback(()=>{
-				cirlce0.GetComponent<SpriteRenderer>().enabled = true;
-		});
-
-		seq.AppendInterval(0.5f);
-		seq.AppendCallback(()=>{
-				cirlce1.GetComponent<SpriteRenderer>().enabled = true;
+				circle0.GetComponent<SpriteRenderer>().enabled = true;
 		});
 
 		seq.AppendInterval(0.5f);
 		seq.AppendCallback(()=>{
-				cirlce2.GetComponent<SpriteRenderer>().enabled = true;
+				circle1.GetComponent<SpriteRenderer>().enabled = true;
 		});
 
 		seq.AppendInterval(0.5f);
 		seq.AppendCallback(()=>{
-				cirlce0.GetComponent<SpriteRenderer>().enabled = false;
+				circle2.GetComponent<SpriteRenderer>().enabled = true;
 		});
 
 		seq.AppendInterval(0.5f);
 		seq.AppendCallback(()=>{
-				cirlce1.GetComponent<SpriteRenderer>().enabled = false;
+				circle0.GetComponent<SpriteRenderer>().enabled = false;
 		});
 
 		seq.AppendInterval(0.5f);
 		seq.AppendCallback(()=>{
-				cirlce2.GetComponent<SpriteRenderer>().enabled = false;
+				circle1.GetComponent<SpriteRenderer>().enabled = false;
+		});
+
+		seq.AppendInterval(0.5f);
+		seq.AppendCallback(()=>{
+				circle2.GetComponent<SpriteRenderer>().enabled = false;
 		});
 
 		seq.AppendInterval(0.5f);
@@ -479,12 +479,12 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 		guide.transform.SetParent(this.transform);
 		guide.GetComponent<SpriteRenderer>().sprite = cacheSprite["finger3_1"];
 
-		GameObject cirlce = new GameObject("circle");
-		cirlce.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
-		cirlce.GetComponent<SpriteRenderer>().sortingOrder = -1;
-		cirlce.transform.SetParent(guide.transform,false);
-		cirlce.transform.localPosition = new Vector3(-0.2f,-0.5f);
-		cirlce.GetComponent<SpriteRenderer>().sprite = cacheSprite["click"];
+		GameObject circle = new GameObject("circle");
+		circle.AddComponent<SpriteRenderer>().sortingLayerName = "Guide";
+		circle.GetComponent<SpriteRenderer>().sortingOrder = -1;
+		circle.transform.SetParent(guide.transform,false);
+		circle.transform.localPosition = new Vector3(-0.2f,-0.5f);
+		circle.GetComponent<SpriteRenderer>().sprite = cacheSprite["click"];
 
 		if(clean){
 			m_guidesList.Add(name,guide);
@@ -497,10 +497,10 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 		string[] animationNames = new string[]{"finger3_1","finger3_2"};
 		animation.SetDatas(animationNames,AnimationHelp.ResourceType.Resources,0.3f,false,false);
 
-		Color color = cirlce.GetComponent<SpriteRenderer>().color;
+		Color color = circle.GetComponent<SpriteRenderer>().color;
 		color.a = 0;
-		cirlce.GetComponent<SpriteRenderer>().color = color;
-		cirlce.transform.localScale = new Vector3(0.1f,0.1f,0.1f);
+		circle.GetComponent<SpriteRenderer>().color = color;
+		circle.transform.localScale = new Vector3(0.1f,0.1f,0.1f);
 
 		Sequence seq = DOTween.Sequence();
 		DOTween.useSafeMode = true;
@@ -509,15 +509,15 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 		});
 
 		seq.AppendInterval(0.6f);
-		seq.Append(cirlce.GetComponent<SpriteRenderer>().DOFade(1 ,0.2f));
-		seq.Join(cirlce.transform.DOScale(1,0.2f));
+		seq.Append(circle.GetComponent<SpriteRenderer>().DOFade(1 ,0.2f));
+		seq.Join(circle.transform.DOScale(1,0.2f));
 		seq.AppendInterval(2);
 
 		seq.AppendCallback(()=>{
 				guide.GetComponent<SpriteRenderer>().enabled = false;
 				color.a = 0;
-				cirlce.GetComponent<SpriteRenderer>().color = color;
-				cirlce.transform.localScale = new Vector3(0.1f,0.1f,0.1f);
+				circle.GetComponent<SpriteRenderer>().color = color;
+				circle.transform.localScale = new Vector3(0.1f,0.1f,0.1f);
 		});
 		seq.AppendInterval(2.5f);
 		seq.AppendCallback(()=>{
