@@ -129,7 +129,6 @@ public class GuideManager : UnityEngine.MonoBehaviour {
 					Debug.Log("=======Remove sequenece======" + keyName);
 				}
 				Debug.Log("=======RemoveGuide======" + keyName);
-				GameObject guide = m_guidesListCommon[keyName];
 				Destroy(m_guidesListCommon[keyName]);
 				m_guidesListCommon.Remove(keyName);
 			}
