@@ -58,7 +58,7 @@ namespace Module1_OmeletteScene
 
             if (pot)
             {
-                pot.GetComponent<PourLogic>().OnHoverEvent += OnPotlHover;
+                pot.GetComponent<PourLogic>().OnHoverEvent += OnPotHover;
 
                 m_crackButterPos = pot.transform.position + new Vector3(0, 2, -1);
             }
@@ -90,7 +90,7 @@ namespace Module1_OmeletteScene
             }
         }
 
-        void OnPotlHover(GameObject go)
+        void OnPotHover(GameObject go)
         {
             switch (go.name)
             {
