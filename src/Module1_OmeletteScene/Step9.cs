@@ -46,7 +46,7 @@ namespace Module1_OmeletteScene
             omelettedown.SetActive(true);
             OverTurnDec();
             omeletteup.SetActive(true);
-            GameObject go = GameObject.Instantiate((Resources.Load("Prefab/Win"))as GameObject) as GameObject;
+            GameObject go = GameObject.Instantiate(Resources.Load("Prefab/Win") as GameObject);
             go.transform.SetParent(omeletteup.transform);
             go.GetComponent<Particle2DSystem>().sortingLayerName = "UI";
             go.GetComponent<Particle2DSystem>().sortingOrder = 100;
