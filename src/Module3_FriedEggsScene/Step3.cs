@@ -251,29 +251,29 @@ namespace Module3_FriedEggsScene
                     string Yolk1 = "3FriedEggsBacon_cut/make1/" + selectMold + "/yolk1.png";
                     string Yolk2 = "3FriedEggsBacon_cut/make1/" + selectMold + "/yolk2.png";
 
-                    var _rand = new Vector2();
+                    var eggPos = new Vector2();
                     if (EggsCount == 1)
                     {
                         if (selectMold <= 4)
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, _rand);
+                            mold1.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, eggPos);
                         }
                         else
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg1, null, true, false, 1.5f, _rand);
-                            mold1.GetComponent<Container>().AddFood(Yolk1, null, false, false, 1.2f, _rand, Vector3.one, 50);
+                            mold1.GetComponent<Container>().AddFood(Egg1, null, true, false, 1.5f, eggPos);
+                            mold1.GetComponent<Container>().AddFood(Yolk1, null, false, false, 1.2f, eggPos, Vector3.one, 50);
                         }
                     }
                     if (EggsCount == 2)
                     {
                         if (selectMold <= 4)
                         {
-                            mold2.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, _rand);
+                            mold2.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, eggPos);
                         }
                         else
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg2, null, true, false, 1.5f, _rand);
-                            mold1.GetComponent<Container>().AddFood(Yolk2, null, false, false, 1.2f, _rand, Vector3.one, 50);
+                            mold1.GetComponent<Container>().AddFood(Egg2, null, true, false, 1.5f, eggPos);
+                            mold1.GetComponent<Container>().AddFood(Yolk2, null, false, false, 1.2f, eggPos, Vector3.one, 50);
                         }
                     }
 
@@ -339,29 +339,29 @@ namespace Module3_FriedEggsScene
                     string Yolk1 = "3FriedEggsBacon_cut/make1/" + selectMold + "/yolk1.png";
                     string Yolk2 = "3FriedEggsBacon_cut/make1/" + selectMold + "/yolk2.png";
 
-                    var _rand = new Vector2();
+                    var eggPos = new Vector2();
                     if (EggsCount == 1)
                     {
                         if (selectMold <= 4)
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, _rand);
+                            mold1.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, eggPos);
                         }
                         else
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg1, null, true, false, 1.5f, _rand);
-                            mold1.GetComponent<Container>().AddFood(Yolk1, null, false, false, 1.2f, _rand, Vector3.one, 50);
+                            mold1.GetComponent<Container>().AddFood(Egg1, null, true, false, 1.5f, eggPos);
+                            mold1.GetComponent<Container>().AddFood(Yolk1, null, false, false, 1.2f, eggPos, Vector3.one, 50);
                         }
                     }
                     if (EggsCount == 2)
                     {
                         if (selectMold <= 4)
                         {
-                            mold2.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, _rand);
+                            mold2.GetComponent<Container>().AddFood(Egg1, null, false, false, 1.2f, eggPos);
                         }
                         else
                         {
-                            mold1.GetComponent<Container>().AddFood(Egg2, null, true, false, 1.5f, _rand);
-                            mold1.GetComponent<Container>().AddFood(Yolk2, null, false, false, 1.2f, _rand, Vector3.one, 50);
+                            mold1.GetComponent<Container>().AddFood(Egg2, null, true, false, 1.5f, eggPos);
+                            mold1.GetComponent<Container>().AddFood(Yolk2, null, false, false, 1.2f, eggPos, Vector3.one, 50);
                         }
                     }
 
