@@ -179,9 +179,9 @@ namespace Module3_FriedEggsScene
 					pot.GetComponent<Container> ().AddFood (filePath, null, true, false,3.0f, delta, Vector3.one,condiOrder);
 					condiOrder++;
 
-					Transform step5 = transform.parent.Find ("Step4").Find ("Pot");
-					step5.GetComponent<Container> ().m_foodTextureArr.Add (filePath);
-					step5.GetComponent<Container> ().m_foodTexturePos.Add (delta);
+					Transform step4Pot = transform.parent.Find ("Step4").Find ("Pot");
+					step4Pot.GetComponent<Container> ().m_foodTextureArr.Add (filePath);
+					step4Pot.GetComponent<Container> ().m_foodTexturePos.Add (delta);
 				
 				};
 
@@ -244,9 +244,9 @@ namespace Module3_FriedEggsScene
 					pot.GetComponent<Container> ().AddFood (filePath, null, true, false,3.0f, delta, Vector3.one,condiOrder);
 					condiOrder++;
 
-					Transform step5 = transform.parent.Find ("Step4").Find ("Pot");
-					step5.GetComponent<Container> ().m_foodTextureArr.Add (filePath);
-					step5.GetComponent<Container> ().m_foodTexturePos.Add (delta);
+					Transform step4Pot = transform.parent.Find ("Step4").Find ("Pot");
+					step4Pot.GetComponent<Container> ().m_foodTextureArr.Add (filePath);
+					step4Pot.GetComponent<Container> ().m_foodTexturePos.Add (delta);
 				};
 
 				pepper.GetComponent<PourTool> ().onPourFinish = delegate {
