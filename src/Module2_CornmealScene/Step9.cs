@@ -418,11 +418,11 @@ namespace Module2_CornmealScene
 			}
 
 			Debug.Log("======OnClickCallback");
-			RewardManager temRewardManager = candyScroll.GetComponent<RewardManager>();
+			RewardManager rewardManager = candyScroll.GetComponent<RewardManager>();
 
-			if(temRewardManager != null)
+			if(rewardManager != null)
 			{
-				bool isReward = temRewardManager.Requeset(go,0);
+				bool isReward = rewardManager.Requeset(go,0);
 				Debug.Log("======request==="+isReward);
 				if(isReward)
 					return;
@@ -474,11 +474,11 @@ namespace Module2_CornmealScene
 				return;
 			}
 			Debug.Log("======OnClickCallback");
-			RewardManager temRewardManager = fruitsScroll.GetComponent<RewardManager>();
+			RewardManager rewardManager = fruitsScroll.GetComponent<RewardManager>();
 			
-			if(temRewardManager != null)
+			if(rewardManager != null)
 			{
-				bool isReward = temRewardManager.Requeset(go,0);
+				bool isReward = rewardManager.Requeset(go,0);
 				Debug.Log("======request==="+isReward);
 				if(isReward)
 					return;
@@ -528,11 +528,11 @@ namespace Module2_CornmealScene
 				return;
 			}
 			Debug.Log("======OnClickCallback");
-			RewardManager temRewardManager = sprincleScroll.GetComponent<RewardManager>();
+			RewardManager rewardManager = sprincleScroll.GetComponent<RewardManager>();
 			
-			if(temRewardManager != null)
+			if(rewardManager != null)
 			{
-				bool isReward = temRewardManager.Requeset(go,0);
+				bool isReward = rewardManager.Requeset(go,0);
 				Debug.Log("======request==="+isReward);
 				if(isReward)
 					return;
