@@ -132,9 +132,9 @@ namespace Module2_CornmealScene
                         {
                             pot.GetComponent<Container>().AddFood("2corn_flakes_cut/water2.png", null, true, false, 2.5f);
                             Transform step2 = transform.parent.Find("Step2");
-                            Transform itemLayer = step2.Find("Pot");
-                            itemLayer.GetComponent<Container>().m_foodTextureArr.Add("2corn_flakes_cut/water2.png");
-                            itemLayer.GetComponent<Container>().m_foodTexturePos.Add(new Vector2(0, 0));
+                            Transform step2Pot = step2.Find("Pot");
+                            step2Pot.GetComponent<Container>().m_foodTextureArr.Add("2corn_flakes_cut/water2.png");
+                            step2Pot.GetComponent<Container>().m_foodTexturePos.Add(new Vector2(0, 0));
                         });
                     });
                 };
@@ -231,9 +231,9 @@ namespace Module2_CornmealScene
                 Transform step2 = transform.parent.Find("Step2");
 
 
-                Transform itemLayer = step2.Find("Pot");
-                itemLayer.GetComponent<Container>().m_foodTextureArr.Add("2corn_flakes_cut/cornmeal0.png");
-                itemLayer.GetComponent<Container>().m_foodTexturePos.Add(v2);
+                Transform step2Pot = step2.Find("Pot");
+                step2Pot.GetComponent<Container>().m_foodTextureArr.Add("2corn_flakes_cut/cornmeal0.png");
+                step2Pot.GetComponent<Container>().m_foodTexturePos.Add(v2);
             };
 
             cornmeal.GetComponent<PourTool>().onPourFinish = () =>
