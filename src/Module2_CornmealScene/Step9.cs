@@ -418,11 +418,11 @@ namespace Module2_CornmealScene
 			}
 
 			Debug.Log("======OnClickCallback");
-			RewardManager rewardManager = candyScroll.GetComponent<RewardManager>();
+			RewardManager temRewardManager = candyScroll.GetComponent<RewardManager>();
 
-			if(rewardManager != null)
+			if(temRewardManager != null)
 			{
-				bool isReward = rewardManager.Requeset(go,0);
+				bool isReward = temRewardManager.Requeset(go,0);
 				Debug.Log("======request==="+isReward);
 				if(isReward)
 					return;
@@ -474,11 +474,11 @@ namespace Module2_CornmealScene
 				return;
 			}
 			Debug.Log("======OnClickCallback");
-			RewardManager rewardManager = fruitsScroll.GetComponent<RewardManager>();
+			RewardManager temRewardManager = fruitsScroll.GetComponent<RewardManager>();
 			
-			if(rewardManager != null)
+			if(temRewardManager != null)
 			{
-				bool isReward = rewardManager.Requeset(go,0);
+				bool isReward = temRewardManager.Requeset(go,0);
 				Debug.Log("======request==="+isReward);
 				if(isReward)
 					return;
@@ -528,11 +528,11 @@ namespace Module2_CornmealScene
 				return;
 			}
 			Debug.Log("======OnClickCallback");
-			RewardManager rewardManager = sprincleScroll.GetComponent<RewardManager>();
+			RewardManager temRewardManager = sprincleScroll.GetComponent<RewardManager>();
 			
-			if(rewardManager != null)
+			if(temRewardManager != null)
 			{
-				bool isReward = rewardManager.Requeset(go,0);
+				bool isReward = temRewardManager.Requeset(go,0);
 				Debug.Log("======request==="+isReward);
 				if(isReward)
 					return;
